@@ -1,0 +1,178 @@
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using GameDataLib;
+
+
+namespace FarmFury
+{
+    /// <summary>
+    /// Controller variant that works on one mouse factory at a time, upgrading it and building a
+    /// new one when needed.
+    /// </summary>
+    class AICMouseSingle : AICSpam
+    {
+        #region AICStates
+
+
+        #endregion //! AICStates
+
+        #region Data
+
+
+        #endregion  //! Data
+
+        #region Fields
+        #region Data
+        #endregion  //! Data
+        #endregion //! Fields
+
+        #region Constructors
+        public AICMouseSingle(AICursor owner)
+            : base(owner)
+        {
+            _type     = AICStates.MouseSingle;
+            _nextState = AICStates.MouseSingle;
+            SetToIcon(UIManager.sideBars[_index].MouseFac);
+        }
+
+        #endregion //! Constructors
+
+        #region Destructors
+
+        #endregion //! Destructors
+
+        #region Methods
+        public override void DecideNextAction()
+        {
+            Player o2 = GameManager.GetPlayer((PlayerId)(_index + 1));
+            _isUndecided = false;
+            if (_targetFactory == null || _targetFactory.IsDead == true
+                || o2.Factories.Count == 0)
+            {
+                //Find a factory to build from.
+                _targetFactory = null;
+                bool canBuild1 = true;
+                // The last living factory below level 5 becomes the target.
+                for(int i = 0; i < o2.Factories.Count; i++)
+                {
+                    if (((Factory)o2.Factories[i]).Level < 5
+                        && !o2.Factories[i].IsDead)
+                    {
+                        canBuild1 = false;
+                        _targetFactory = (Factory)o2.Factories[i];
+                    }
+                }
+                
+                if (canBuild1)
+                {
+                    SetToIcon(UIManager.sideBars[_index].MouseFac);
+                    if (o2.Money < GameData.GetInstance().MouseFactoryCost || o2.IsFactoryLimit)
+                    {
+                        // Unlike the cow variant, this branch leaves the controller decided.
+                        base.SwitchToHoover(o2);
+                    }
+                }
+                else
+                {
+                    if (_targetFactory.UpgradeCost <= o2.Money)
+                    {
+                        SetToIcon(UIManager.sideBars[_index].Upgrade);
+                    }
+                    else
+                    {
+                        _isUndecided = true;
+                        SwitchToHoover(o2);
+                    }
+                }
+            }
+            else
+            {
+                if (_targetFactory.Level == 5)
+                {
+                    if (GameData.GetInstance().MouseFactoryCost <= o2.Money)
+                    {
+                        SetToIcon(UIManager.sideBars[_index].MouseFac);
+                    }
+                    else
+                    {
+                        _isUndecided = true;
+                        SwitchToHoover(o2);
+                    }
+
+                }
+                else
+                {
+                    SetToIcon(UIManager.sideBars[_index].Upgrade);
+                    if (_targetFactory.UpgradeCost <= o2.Money)
+                    {
+                        SetToIcon(UIManager.sideBars[_index].Upgrade);
+                    }
+                    else
+                    {
+                        _isUndecided = true;
+                        SwitchToHoover(o2);
+                    }
+                }
+            }
+            _speed = 1;
+        }
+
+        public override void DiployedGhost(bool isBuild)
+        {
+            if (isBuild)
+            {
+                List<CollisionObject> factoryCopy = GameManager.GetPlayer((PlayerId)(_index + 1)).Factories;
+                // Assumes the factory just built is the last one in the owner's list.
+                _targetFactory = (Factory)factoryCopy[factoryCopy.Count - 1];
+            }
+        }
+
+        public override void DiployedGhostFailed()
+        {
+            // A failed placement always leads to a new decision.
+            DecideNextAction();
+        }
+
+        /// <summary>
+        /// Chooses a target and its cost before handing control to the money collector.
+        /// </summary>
+        public override void SwitchToHoover(Player player)
+        {
+            if (_targetFactory == null)
+            {
+                for (int i = 0; i < player.Factories.Count; i++)
+                {
+                    if (((Factory)player.Factories[i]).Level < 5
+                        && !player.Factories[i].IsDead)
+                    {
+                        _targetFactory = (Factory)player.Factories[i];
+                    }
+                }
+            }
+            //If can't Build
+            if (_targetFactory == null)
+            {
+                SetToIcon(UIManager.sideBars[_index].MouseFac);
+                _targetMoney = GameData.GetInstance().MouseFactoryCost;
+            }
+            else if (_targetFactory.Level == 5)
+            {
+                SetToIcon(UIManager.sideBars[_index].MouseFac);
+                _targetMoney = GameData.GetInstance().MouseFactoryCost;
+            }
+            else
+            {
+                SetToIcon(UIManager.sideBars[_index].Upgrade);
+                _targetMoney = _targetFactory.UpgradeCost;
+            }
+            base.SwitchToHoover(player);
+        }
+
+        public override void SetUpgradeTarget()
+        {
+            base.SetUpgradeTarget();
+        }
+        #endregion //! Methods
+    }
+}

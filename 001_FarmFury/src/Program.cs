@@ -1,0 +1,15 @@
+namespace FarmFury
+{
+    #if WINDOWS || XBOX
+    static class Program
+    {
+        private static void Main(string[] args)
+        {
+            using (Game1 game = new Game1())
+            {
+                game.Run();
+            }
+        }
+    }
+    #endif
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
+using Microsoft.Xna.Framework.Storage;
+using GameDataLib;
+
+namespace FarmFury
+{
+    /// <summary>
+    /// Defensive building that throws stars at the nearest enemy instead of spawning animals.
+    /// </summary>
+    class Tower : Factory
+    {
+        public Tower(int owner, Texture2D tex, Vector2 pos, float scale, float radius)
+            : base(owner, tex, pos, scale, radius)
+        {
+            GameData data = GameData.GetInstance();
+
+            SpawnTime = data.ShurikenSpawnTime;
+            Health = data.TowerLife;
+            BuildCost = data.TowerBuildCost;
+            Shield = data.TowerDefence;
+            DefaultHealth = data.TowerLife;
+            // Towers use the Decoy identity, so enemies that match on Identity.Decoy treat them as
+            // targets.
+            identity = Identity.Decoy;
+            IsCreating = true;
+            Vector2 pos2 = new Vector2(Position.X - (tex.Width * 0.5f), Position.Y - (tex.Height * 0.5f) - 15);
+            healthB = new HealthBar(pos2, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);
+            // The health bar is also given to the UI manager here, unlike the other factories.
+            UIManager.Submit(healthB);
+        }
+
+        public override void SpawnUnit()
+        {
+            Texture2D tex = TextureManager.GameTextures.Shuriken;
+            Vector2 spawn = Vector2.Zero;
+            Vector2 dir = Vector2.Zero;
+            // The timer is reset even when nothing is thrown, so a tower with no target waits a
+            // full spawn period again.
+            Timer = 0.0f;
+
+            // Despite the name, this holds the opposing player's pieces.
+            List<CollisionObject> playerOnePieces;
+            if (Owner == 1)
+                playerOnePieces = CollisionManager.GetInstance().PlayerTwo;
+            else
+                playerOnePieces = CollisionManager.GetInstance().PlayerOne;
+
+            // With one or no enemy pieces, no star is thrown.
+            if (playerOnePieces.Count <= 1) return;
+
+            spawn = GameManager.Search.Search(SearchIndex, Position, Owner);
+            
+            // A zero result, or one at the tower itself, means no target; it also avoids
+            // normalising a zero vector.
+            if (spawn == Vector2.Zero || spawn == Position) return;
+
+            dir = spawn - Position;
+            dir.Normalize();
+            
+            // The star spins at 16 radians per second, since Shuriken scales rotation by time.
+            Shuriken shakeShake = new Shuriken(Owner, tex, Position, dir, 16, TextureManager.GetTexRadius(tex, true));
+            GameManager.GetPlayer((PlayerId)Owner).SubmitShuriken(shakeShake);
+            CollisionManager.GetInstance().AddCollider(shakeShake);
+            if (Owner == 1)
+                CollisionManager.GetInstance().PlayerOne.Add(shakeShake);
+            else if (Owner == 2)
+                CollisionManager.GetInstance().PlayerTwo.Add(shakeShake);
+        }
+
+        public override void Draw(SpriteBatch sp)
+        {
+            // Player two's tower is mirrored so it faces the opposite side.
+            if (Owner == 1)
+                sp.Draw(m_texture, Position, null, Colour, Rotation, Origin, Scale, SpriteEffects.None, 0.0f);
+            else
+                sp.Draw(m_texture, Position, null, Colour, Rotation, Origin, Scale, SpriteEffects.FlipHorizontally, 0.0f);
+
+
+            if (healthB != null)
+                healthB.Draw(sp); 
+        }
+
+    }
+}
