@@ -66,6 +66,14 @@ namespace FarmFury
             _soundEffects.Remove(type);
         }
 
+        /// <summary>
+        /// Plays the music on a loop.
+        /// </summary>
+        public static void PlayBGM(BGMType bgm)
+        {
+            PlayBGM(bgm, true);
+        }
+
         public static void PlayBGM(BGMType bgm, bool isLoop)
         {
             MediaPlayer.IsRepeating = isLoop;
@@ -89,6 +97,14 @@ namespace FarmFury
         public static void StopBGM()
         {
             MediaPlayer.Stop();
+        }
+
+        /// <summary>
+        /// Plays the effect once at half volume.
+        /// </summary>
+        public static void PlaySE(SEType sound)
+        {
+            PlaySE(sound, false);
         }
 
         /// <summary>

@@ -99,8 +99,18 @@ namespace XnLib
 				m_frameCount++;
 		}
 
+		/// <summary>
+		/// saves log to xml file
+		/// </summary>
 		public void SaveLog()
 		{
+			string name = Path.Combine(Directory.GetCurrentDirectory(), @"KeyLog.xml");
+
+			XmlSerializer serializer = new XmlSerializer(typeof(LogData));
+			using (FileStream stream = new FileStream(name, FileMode.Create))
+			{
+				serializer.Serialize(stream, m_logData);
+			}
 		}
 
 		/// <summary>
@@ -112,7 +122,7 @@ namespace XnLib
 			string file = @"KeyLog.xml";
 			// The path is relative to the working directory, and FileMode.Open throws if the file
 			// is absent.
-			string name = Directory.GetCurrentDirectory() + @"\" + file;
+			string name = Path.Combine(Directory.GetCurrentDirectory(), file);
 
 			XmlSerializer serializer = new XmlSerializer(typeof(LogData));
 			FileStream stream = new FileStream(name, FileMode.Open);

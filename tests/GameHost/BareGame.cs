@@ -1,0 +1,34 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using XnLib;
+
+namespace GameHost
+{
+    /// <summary>
+    /// A plain game loop for the engine library's scenarios: input is read first each frame, as
+    /// the game does, then Tick, then the components.
+    /// </summary>
+    public class BareGame : Game
+    {
+        public Action Tick;
+
+        public BareGame()
+        {
+            new GraphicsDeviceManager(this);
+        }
+
+        protected override void Update(GameTime gameTime)
+        {
+            XnInput.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
+            Tick?.Invoke();
+            base.Update(gameTime);
+        }
+
+        protected override void Draw(GameTime gameTime)
+        {
+            GraphicsDevice.Clear(Color.Black);
+            base.Draw(gameTime);
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace UnitTests
+{
+    /// <summary>
+    /// Starts the game host on one scenario in a process of its own (a second game in one process
+    /// crashes) and in a fresh working folder, and checks that every check in it passed.
+    /// </summary>
+    public static class Host
+    {
+        public static string Run(string scenario, int timeoutSeconds = 120)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "farmfury-" + scenario + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameHost.dll") + "\" " + scenario);
+            info.WorkingDirectory = folder;
+            info.RedirectStandardOutput = true;
+            info.RedirectStandardError = true;
+            info.Environment["ALSOFT_DRIVERS"] = "null";
+            using (Process process = Process.Start(info))
+            {
+                string errors = "";
+                process.ErrorDataReceived += (o, e) => errors += e.Data + "\n";
+                process.BeginErrorReadLine();
+                string output = process.StandardOutput.ReadToEnd();
+                if (!process.WaitForExit(timeoutSeconds * 1000))
+                    process.Kill(true);
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0 && output.Contains("PASSED"), scenario + " failed:\n" + output + errors);
+                return folder;
+            }
+        }
+    }
+}
