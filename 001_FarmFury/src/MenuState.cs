@@ -240,6 +240,7 @@ namespace FarmFury
             m_menu.SelectTop();
             m_menu.IsSelected = false;
             m_menu.ClearControllers();
+            m_languageMenu.ClearControllers();
 
             m_lightning.Clear();
             m_lightningFrameCount = 0;

@@ -20,6 +20,7 @@ namespace GameHost
                 case "input": scenario = XnLibScenarios.Input; break;
                 case "menu": scenario = XnLibScenarios.Menu; break;
                 case "keylog": scenario = XnLibScenarios.KeyLog; break;
+                case "title": scenario = MenuScenarios.TitleAndCredits; makeGame = () => new FarmFury.Game1(); break;
                 default:
                     Console.WriteLine("FAIL: unknown scenario " + args[0]);
                     return 2;

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using XnLib;
 
 namespace GameHost
 {
@@ -52,6 +54,22 @@ namespace GameHost
             if (!condition)
                 Failures++;
             return condition;
+        }
+
+        /// <summary>
+        /// Holds a button down until the game has seen it down, then lets it go until the game has
+        /// seen it up. Several updates may run between two reads of the pad, so fixed frame counts
+        /// could miss a press.
+        /// </summary>
+        public IEnumerable<int> Press(VirtualPad pad, int button)
+        {
+            Buttons xna = VirtualPad.XnaButtons[button];
+            pad.Set(button, true);
+            foreach (int f in WaitFor(() => XnInput.IsDown(pad.Player, xna), 120)) yield return f;
+            yield return 1;
+            pad.Set(button, false);
+            foreach (int f in WaitFor(() => !XnInput.IsDown(pad.Player, xna), 120)) yield return f;
+            yield return 1;
         }
 
         /// <summary>

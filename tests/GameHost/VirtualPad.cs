@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 
 namespace GameHost
 {
@@ -19,11 +21,20 @@ namespace GameHost
         public const int DPadUp = 11, DPadDown = 12, DPadLeft = 13, DPadRight = 14;
         public const int LeftX = 0, LeftY = 1, RightX = 2, RightY = 3;
 
+        /// <summary>
+        /// The XNA button of each SDL button index.
+        /// </summary>
+        public static readonly Buttons[] XnaButtons = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Back, Buttons.BigButton, Buttons.Start,
+            Buttons.LeftStick, Buttons.RightStick, Buttons.LeftShoulder, Buttons.RightShoulder, Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight };
+
+        private static int m_count;
         private IntPtr m_pad;
         private int m_index;
+        public readonly PlayerIndex Player;
 
         public VirtualPad()
         {
+            Player = (PlayerIndex)m_count++;
             m_index = SDL_JoystickAttachVirtual(1, 6, 15, 0);
             m_pad = SDL_JoystickOpen(m_index);
             // triggers rest at the lowest value
