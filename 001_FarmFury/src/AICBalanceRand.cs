@@ -74,6 +74,7 @@ namespace FarmFury
             }
 
             //Decide whether to build or upgrade.
+            List<CollisionObject> l_upgradable = o2.Factories.FindAll(f => ((Factory)f).Level < 5);
             if (cannotBuild && !o2.IsFactoryLimit)
             {
                 DecideObject4 = _rand.Next(0, 10);
@@ -88,25 +89,9 @@ namespace FarmFury
                     _targetMoney = GameDataLib.GameData.GetInstance().CowFacoryCost;
                 }
             }
-            else
+            else if (l_upgradable.Count > 0)
             {
-                List<CollisionObject> l_factoryCopy = new List<CollisionObject>(o2.Factories);
-                // The upper bound of Next is exclusive, so the last factory in the list is never
-                // picked.
-                DecideObject4 = _rand.Next(0, l_numFactories - 1);
-                Factory l_selectedFactory = (Factory)o2.Factories[DecideObject4];
-                while (l_selectedFactory.Level == 5)
-                {
-                    DecideObject4 = _rand.Next(0, l_numFactories - 1);
-                    // Later draws index the copy while the first draw indexes the live list, and
-                    // removals shift the copy's positions.
-                    l_selectedFactory = (Factory)l_factoryCopy[DecideObject4];
-
-                    if (l_selectedFactory.Level == 5)
-                    {
-                        l_factoryCopy.RemoveAt(DecideObject4);
-                    }
-                }
+                Factory l_selectedFactory = (Factory)l_upgradable[_rand.Next(l_upgradable.Count)];
                 if (l_selectedFactory.identity == Identity.CowFactory)
                 {
                     SetToIcon(UIManager.sideBars[_index].Upgrade);
@@ -120,9 +105,9 @@ namespace FarmFury
                 _targetMoney = l_selectedFactory.UpgradeCost;
 
             }
-            // Goes to collect money until the target cost is covered, then decides again next
-            // tick.
-            if (o2.Money < _targetMoney || o2.IsFactoryLimit)
+            // Goes to collect money until the target cost is covered, or at the cap when nothing is
+            // left to upgrade, then decides again next tick.
+            if (o2.Money < _targetMoney || (o2.IsFactoryLimit && l_upgradable.Count == 0))
             {
                 SwitchToHoover(o2);
                 _isUndecided = true;

@@ -72,36 +72,24 @@ namespace FarmFury
             }
 
             //Decide whether to build or upgrade.
+            List<CollisionObject> l_upgradable = o2.Factories.FindAll(f => ((Factory)f).Level < 5);
             if (cannotBuild && !o2.IsFactoryLimit)
             {
                 SetToIcon(UIManager.sideBars[_index].MouseFac);
                 _targetMoney = GameDataLib.GameData.GetInstance().MouseFactoryCost;
             }
-            else
+            else if (l_upgradable.Count > 0)
             {
-                List<CollisionObject> l_factoryCopy = new List<CollisionObject>(o2.Factories);
-                // The upper bound of Next is exclusive, so the last factory is never chosen.
-                DecideObject4 = _rand.Next(0, l_numFactories - 1);
-                Factory l_selectedFactory = (Factory)o2.Factories[DecideObject4];
-                while (l_selectedFactory.Level == 5)
-                {
-                    DecideObject4 = _rand.Next(0, l_numFactories - 1);
-                    l_selectedFactory = (Factory)l_factoryCopy[DecideObject4];
-
-                    if (l_selectedFactory.Level == 5)
-                    {
-                        l_factoryCopy.RemoveAt(DecideObject4);
-                    }
-                }
+                Factory l_selectedFactory = (Factory)l_upgradable[_rand.Next(l_upgradable.Count)];
                 SetToIcon(UIManager.sideBars[_index].Upgrade);
                 // UnSet Ghost
                 _owner.UnsetGhost();
                 _targetMoney = l_selectedFactory.UpgradeCost;
 
             }
-            // When the goal cannot be afforded, money is collected and the choice is made again
-            // next tick.
-            if (o2.Money < _targetMoney || o2.IsFactoryLimit)
+            // When the goal cannot be afforded, or at the cap when nothing is left to upgrade,
+            // money is collected and the choice is made again next tick.
+            if (o2.Money < _targetMoney || (o2.IsFactoryLimit && l_upgradable.Count == 0))
             {
                 _isUndecided = true;
                 SwitchToHoover(o2);

@@ -47,8 +47,9 @@ namespace FarmFury
         {
             Player o2 = GameManager.GetPlayer((PlayerId)(_index + 1));
             _isUndecided = false;
+            // No building at the cap, so a focused factory at level 5 makes way for another.
             if (_targetFactory == null || _targetFactory.IsDead == true
-                || o2.Factories.Count == 0)
+                || o2.Factories.Count == 0 || (_targetFactory.Level == 5 && o2.IsFactoryLimit))
             {
                 //Find a factory to build from.
                 _targetFactory = null;

@@ -65,7 +65,11 @@ namespace FarmFury
                 }
                 else
                 {
-                    Cursors[i] = new AICursor(positions[i], i + 1, texture, GameManager.GetAIType(GameManager.CharacterTypes[i]));
+                    // The hoover takes the cursor's mode where it has a state of that name.
+                    GameManager.CursorMode = GameManager.GetAIType(GameManager.CharacterTypes[i]);
+                    if (!System.Enum.TryParse(GameManager.CursorMode.ToString(), out GameManager.HooverMode))
+                        GameManager.HooverMode = AIHStates.Basic;
+                    Cursors[i] = new AICursor(positions[i], i + 1, texture, GameManager.CursorMode);
                 }
             }
         }
