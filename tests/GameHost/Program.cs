@@ -1,33 +1,26 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 
 namespace GameHost
 {
     /// <summary>
     /// Runs one scripted scenario in a game of its own and exits with the count of failed checks.
-    /// Usage: GameHost scenario
+    /// Usage: GameHost Class.Method [seconds]. The engine library's scenarios run on a bare game
+    /// loop, all others on Game1 as Program starts it.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            Func<Script, IEnumerable<int>> scenario;
-            Func<Game> makeGame = () => new BareGame();
-            double limit = 30;
-            switch (args[0])
-            {
-                case "input": scenario = XnLibScenarios.Input; break;
-                case "menu": scenario = XnLibScenarios.Menu; break;
-                case "keylog": scenario = XnLibScenarios.KeyLog; break;
-                case "title": scenario = MenuScenarios.TitleAndCredits; makeGame = () => new FarmFury.Game1(); break;
-                default:
-                    Console.WriteLine("FAIL: unknown scenario " + args[0]);
-                    return 2;
-            }
+            string[] name = args[0].Split('.');
+            MethodInfo method = typeof(Program).Assembly.GetType("GameHost." + name[0]).GetMethod(name[1]);
+            Func<Script, IEnumerable<int>> scenario = s => (IEnumerable<int>)method.Invoke(null, new object[] { s });
+            double limit = args.Length > 1 ? double.Parse(args[1]) : 60;
 
             Script script;
-            using (Game game = makeGame())
+            using (Game game = name[0] == "XnLibScenarios" ? new BareGame() : new FarmFury.Game1())
             {
                 script = new Script(game, scenario, limit);
                 game.Components.Add(script);

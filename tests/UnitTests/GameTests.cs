@@ -10,7 +10,7 @@ namespace UnitTests
         [Fact]
         public void TitleMainMenuAndCredits()
         {
-            Host.Run("title");
+            Host.Run("MenuScenarios.TitleAndCredits");
         }
     }
 }

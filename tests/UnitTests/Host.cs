@@ -14,25 +14,26 @@ namespace UnitTests
     /// </summary>
     public static class Host
     {
-        public static string Run(string scenario, int timeoutSeconds = 120)
+        public static string Run(string scenario, int seconds = 60)
         {
             string folder = Path.Combine(Path.GetTempPath(), "farmfury-" + scenario + "-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameHost.dll") + "\" " + scenario);
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameHost.dll") + "\" " + scenario + " " + seconds);
             info.WorkingDirectory = folder;
             info.RedirectStandardOutput = true;
             info.RedirectStandardError = true;
             info.Environment["ALSOFT_DRIVERS"] = "null";
             using (Process process = Process.Start(info))
             {
-                string errors = "";
-                process.ErrorDataReceived += (o, e) => errors += e.Data + "\n";
+                string output = "";
+                process.OutputDataReceived += (o, e) => output += e.Data + "\n";
+                process.ErrorDataReceived += (o, e) => output += e.Data + "\n";
+                process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
-                string output = process.StandardOutput.ReadToEnd();
-                if (!process.WaitForExit(timeoutSeconds * 1000))
+                if (!process.WaitForExit((seconds + 60) * 1000))
                     process.Kill(true);
                 process.WaitForExit();
-                Assert.True(process.ExitCode == 0 && output.Contains("PASSED"), scenario + " failed:\n" + output + errors);
+                Assert.True(process.ExitCode == 0 && output.Contains("PASSED"), scenario + " failed:\n" + output);
                 return folder;
             }
         }

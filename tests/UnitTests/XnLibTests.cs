@@ -10,19 +10,19 @@ namespace UnitTests
         [Fact]
         public void InputEdgesAndExcludedPad()
         {
-            Host.Run("input");
+            Host.Run("XnLibScenarios.Input");
         }
 
         [Fact]
         public void MenuMovesAndSelects()
         {
-            Host.Run("menu");
+            Host.Run("XnLibScenarios.Menu");
         }
 
         [Fact]
         public void KeyLoggerSavesAndLoads()
         {
-            Host.Run("keylog");
+            Host.Run("XnLibScenarios.KeyLog");
         }
     }
 }
