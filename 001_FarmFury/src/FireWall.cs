@@ -77,6 +77,7 @@ namespace FarmFury
             }
             effect = null;
             CollisionManager.GetInstance().RemoveColidee(this);
+            base.OnDeath();
         }
 
         public override void Draw(SpriteBatch sp)

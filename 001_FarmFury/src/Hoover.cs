@@ -34,13 +34,11 @@ namespace FarmFury
             OffsetSuction = new Vector2();
             OffsetCatchment = new Vector2();
             OffsetSuction.Y = -tex.Height * .5f;
-            // This runs before m_suctionDistance is assigned below, so the catchment offset equals
-            // the suction offset and uses no suction distance.
-            OffsetCatchment.Y = OffsetSuction.Y - m_suctionDistance;
 
-            this.Speed = GameData.GetInstance().HooverSpeed;
+            this.Speed = this.defaultSpeed = GameData.GetInstance().HooverSpeed;
             this.m_suction = GameData.GetInstance().HooverSuction;
             this.m_suctionDistance = GameData.GetInstance().HooverSuctionDistance;
+            OffsetCatchment.Y = OffsetSuction.Y - m_suctionDistance;
             // Squared once here so the per-gore range test can compare squared distances without a
             // square root.
             this.m_suctionDistanceSq = GameData.GetInstance().HooverSuctionDistance * GameData.GetInstance().HooverSuctionDistance;

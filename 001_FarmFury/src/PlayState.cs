@@ -77,6 +77,10 @@ namespace FarmFury
             //to initialize ui
             UIManager.Initialize(mode);
             GameManager.SetupPlayers(mode);
+
+            // Each match records its own input, which the game over screen saves.
+            XnInput.KeyLogger = new XnKeyLogger();
+            XnInput.KeyLogger.Start();
             
         }
 
@@ -331,7 +335,7 @@ namespace FarmFury
             // The same side texture is mirrored on the right side, placed GameBounds.X in from the
             // right edge of the 1280 width.
             m_spriteBatch.Draw(sBoarder, new Vector2(1280 - GameManager.GameBounds.X, GameManager.GameBounds.Y),
-                null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.FlipVertically, 0f);
+                null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.FlipHorizontally, 0f);
             m_spriteBatch.End();
         }
 

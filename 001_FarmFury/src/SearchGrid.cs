@@ -477,8 +477,7 @@ namespace FarmFury
 
         /// <summary>
         /// A strip Player.BUILD_AREA wide below the top bar. For player One it starts just right of
-        /// the side bar. For the other player it starts at the side bar's width in from the right
-        /// edge.
+        /// the side bar. For the other player it ends just left of the right side bar.
         /// </summary>
         private Rectangle GetBuildArea(PlayerId id)
         {
@@ -486,7 +485,7 @@ namespace FarmFury
             if (id == PlayerId.One)
                 x = GameManager.GameBounds.X + TextureManager.UITexture.SideBar.Width;
             else
-                x = GameManager.GameBounds.Right - TextureManager.UITexture.SideBar.Width;
+                x = GameManager.GameBounds.Right - TextureManager.UITexture.SideBar.Width - Player.BUILD_AREA;
             int y = GameManager.GameBounds.Y + TextureManager.UITexture.Bar.Height;
             int h = GameManager.GameBounds.Height - TextureManager.UITexture.Bar.Height;
             int w = Player.BUILD_AREA;

@@ -188,6 +188,7 @@ namespace FarmFury
             SearchRadius = GameData.GetInstance().UnitSearchRadius;
             SearchRadiusSquared = GameData.GetInstance().UnitSearchRadius * GameData.GetInstance().UnitSearchRadius;
             GoreCount = 0;
+            Explode = false;
             Level = level;
             SetStats();
 
@@ -433,7 +434,7 @@ namespace FarmFury
             {
                 // The right edge uses the frame width times Scale, so an unanimated unit with an
                 // empty m_frameSize is checked only by its position.
-                Position.X = width - 5;
+                Position.X = width - m_frameSize.X * Scale;
             }
             int x = (GameManager.GameBounds.X) + TextureManager.UITexture.SideBar.Width;
             if (Position.X < x)
