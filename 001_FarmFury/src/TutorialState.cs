@@ -243,7 +243,7 @@ namespace FarmFury
             for (int playerIndex = 0; playerIndex < playerCount; playerIndex++)
             {
                 UIManager.Cursors[playerIndex].m_isControllerable = false;
-                GameManager.GetPlayer((PlayerId)playerIndex).hoover.m_isControllerable = false;
+                GameManager.GetPlayer((PlayerId)(playerIndex + 1)).hoover.m_isControllerable = false;
             }//for
             bool isTextEnd = UpdateText();
             if (isTextEnd == false)
@@ -273,7 +273,7 @@ namespace FarmFury
             }//if
             else if (m_messageIndex == 3)
             {
-                Vector2 cow = UIManager.sideBars[(int)PlayerId.One].MouseFac.Position;
+                Vector2 cow = UIManager.sideBars[(int)PlayerId.One - 1].MouseFac.Position;
                 m_arrow.Rotation = MathHelper.ToRadians(90);
                 // Uses the cow button's width for the mouse button too, so the arrow sits just
                 // right of that sidebar button.
@@ -284,10 +284,10 @@ namespace FarmFury
             else if (m_messageIndex == 4)
             {
                 // ネズミの建設を許可する
-                UIManager.sideBars[(int)PlayerId.One].ValidButton = ButtonType.MouseFactory;
+                UIManager.sideBars[(int)PlayerId.One - 1].ValidButton = ButtonType.MouseFactory;
                 // コントロール可能に戻す
                 m_speachBox.IsDraw = false;
-                UIManager.Cursors[(int)PlayerId.One].m_isControllerable = true;
+                UIManager.Cursors[(int)PlayerId.One - 1].m_isControllerable = true;
                 GameManager.GetPlayer(PlayerId.One).hoover.m_isControllerable = true;
                 m_phase = Phase.WaitSelectMouse;
             }//else if
@@ -296,7 +296,7 @@ namespace FarmFury
         //-------------------
         protected void UpdateWaitSelectMouse()
         {
-            PlayerCursor cursor = UIManager.Cursors[(int)PlayerId.One];
+            PlayerCursor cursor = UIManager.Cursors[(int)PlayerId.One - 1];
             // A ghost on the cursor means the player picked the mouse factory button, which is the
             // trigger for the next message.
             if (cursor.HasGhost == false)
@@ -324,7 +324,7 @@ namespace FarmFury
             {
                 if (m_messageIndex == 5)
                 {
-                    UIManager.Cursors[(int)PlayerId.One].m_isControllerable = true;
+                    UIManager.Cursors[(int)PlayerId.One - 1].m_isControllerable = true;
                     GameManager.GetPlayer(PlayerId.One).hoover.m_isControllerable = true;
 
                     m_speachBox.IsDraw = false;
@@ -336,14 +336,14 @@ namespace FarmFury
         //-------------------
         protected void UpdateWaitBuildMouse(float delta)
         {
-            PlayerCursor cursor = UIManager.Cursors[(int)PlayerId.One];
+            PlayerCursor cursor = UIManager.Cursors[(int)PlayerId.One - 1];
             Player p1 = GameManager.GetPlayer(PlayerId.One);
 
             // Once the first factory is built the sidebar is locked again, and two seconds pass
             // before the next message so the build can be seen.
             if (p1.Factories.Count > 0)
             {
-                UIManager.sideBars[(int)PlayerId.One].ValidButton = ButtonType.None;
+                UIManager.sideBars[(int)PlayerId.One - 1].ValidButton = ButtonType.None;
 
                 m_timer += delta;
                 if (m_timer >= 2.0)
@@ -374,14 +374,14 @@ namespace FarmFury
             {
                 if (m_messageIndex == 6)
                 {
-                    Vector2 cow = UIManager.sideBars[(int)PlayerId.One].CowFac.Position;
+                    Vector2 cow = UIManager.sideBars[(int)PlayerId.One - 1].CowFac.Position;
                     m_arrow.Rotation = MathHelper.ToRadians(90);
                     cow.X += TextureManager.UITexture.Button_CowFactory.Width + 55;
                     cow.Y += 20;
                     m_arrow.Position = cow;
 
-                    UIManager.sideBars[(int)PlayerId.One].ValidButton = ButtonType.CowFactory;
-                    UIManager.Cursors[(int)PlayerId.One].m_isControllerable = true;
+                    UIManager.sideBars[(int)PlayerId.One - 1].ValidButton = ButtonType.CowFactory;
+                    UIManager.Cursors[(int)PlayerId.One - 1].m_isControllerable = true;
                     GameManager.GetPlayer(PlayerId.One).hoover.m_isControllerable = true;
                     UpdateDrawPump.IsPause = true;
 
@@ -419,7 +419,7 @@ namespace FarmFury
                 if (m_timer >= 1.0)
                 {
                     m_timer = 0;
-                    UIManager.Cursors[(int)PlayerId.One].m_isControllerable = false;
+                    UIManager.Cursors[(int)PlayerId.One - 1].m_isControllerable = false;
                     GameManager.GetPlayer(PlayerId.One).hoover.m_isControllerable = false;
                     UpdateDrawPump.IsPause = true;
 
@@ -454,8 +454,8 @@ namespace FarmFury
                     // over by the hoover logic. It is turned back on after the deploy.
                     Player.IS_CHANGE_AUTO = false;//p2もtutorial時オート化を止める
                     m_interpolationAmount = 0;
-                    m_moveStartPos = UIManager.Cursors[(int)PlayerId.Two].Position;
-                    m_moveEndPos = UIManager.sideBars[(int)PlayerId.Two].MouseFac.Position;
+                    m_moveStartPos = UIManager.Cursors[(int)PlayerId.Two - 1].Position;
+                    m_moveEndPos = UIManager.sideBars[(int)PlayerId.Two - 1].MouseFac.Position;
                     //動かすカーソルを決めたらオートを切る
                     GameManager.GetPlayer(PlayerId.Two).DeactivateHoover();
                 }//if
@@ -465,7 +465,7 @@ namespace FarmFury
         //-------------------
         protected void UpdateP2Build(float delta)
         {
-            int playerNum = (int)PlayerId.Two;
+            int playerNum = (int)PlayerId.Two - 1;
             PlayerCursor cursor = UIManager.Cursors[playerNum];
 
             //カーソルを目的のボタンまで動かして建てる
@@ -552,13 +552,13 @@ namespace FarmFury
             {
                 if (m_messageIndex == 11)
                 {
-                    UIManager.Cursors[(int)PlayerId.One].m_isControllerable = true;
+                    UIManager.Cursors[(int)PlayerId.One - 1].m_isControllerable = true;
                     GameManager.GetPlayer(PlayerId.One).hoover.m_isControllerable = true;
                     m_speachBox.IsDraw = false;
                     UpdateDrawPump.IsPause = false;
                     // No sidebar button can be used while collecting, so only the hoover is
                     // useful.
-                    UIManager.sideBars[(int)PlayerId.One].ValidButton = ButtonType.None;
+                    UIManager.sideBars[(int)PlayerId.One - 1].ValidButton = ButtonType.None;
                     m_phase = Phase.WaitCollectGore;
                 }//if
             }//if
@@ -571,12 +571,12 @@ namespace FarmFury
             // Waits for at least 350 money before teaching the upgrade.
             if (p1.Money >= 350)
             {
-                UIManager.Cursors[(int)PlayerId.One].m_isControllerable = false;
+                UIManager.Cursors[(int)PlayerId.One - 1].m_isControllerable = false;
                 GameManager.GetPlayer(PlayerId.One).hoover.m_isControllerable = false;
                 m_speachBox.IsDraw = true;
                 UpdateDrawPump.IsPause = true;
                 m_phase = Phase.UpgradeMessage;
-                Vector2 upgrade = UIManager.sideBars[(int)PlayerId.One].Upgrade.Position;
+                Vector2 upgrade = UIManager.sideBars[(int)PlayerId.One - 1].Upgrade.Position;
                 m_arrow.Rotation = MathHelper.ToRadians(90);
                 upgrade.X += TextureManager.UITexture.Button_CowFactory.Width + 55;
                 upgrade.Y += 20;
@@ -596,8 +596,8 @@ namespace FarmFury
                 if(m_messageIndex == 13)
                 {
                     m_timer = 0;
-                    UIManager.sideBars[(int)PlayerId.One].ValidButton = ButtonType.Upgrade;
-                    UIManager.Cursors[(int)PlayerId.One].m_isControllerable = true;
+                    UIManager.sideBars[(int)PlayerId.One - 1].ValidButton = ButtonType.Upgrade;
+                    UIManager.Cursors[(int)PlayerId.One - 1].m_isControllerable = true;
                     GameManager.GetPlayer(PlayerId.One).hoover.m_isControllerable = true;
                     m_speachBox.IsDraw = false;
                     UpdateDrawPump.IsPause = false;
@@ -630,7 +630,7 @@ namespace FarmFury
                 m_timer += delta;
                 if (m_timer >= 2.0)
                 {
-                    UIManager.Cursors[(int)PlayerId.One].m_isControllerable = false;
+                    UIManager.Cursors[(int)PlayerId.One - 1].m_isControllerable = false;
                     GameManager.GetPlayer(PlayerId.One).hoover.m_isControllerable = false;
                     m_speachBox.IsDraw = true;
                     m_charaIcon = m_frogTexture;
@@ -664,7 +664,7 @@ namespace FarmFury
                 }//if
                 else if (m_messageIndex == 16)
                 {
-                    Vector2 cow = UIManager.sideBars[(int)PlayerId.One].Special.Position;
+                    Vector2 cow = UIManager.sideBars[(int)PlayerId.One - 1].Special.Position;
                     m_arrow.Rotation = MathHelper.ToRadians(90);
                     cow.X += TextureManager.UITexture.Button_CowFactory.Width + 55;
                     cow.Y += 20;
@@ -675,7 +675,7 @@ namespace FarmFury
                 }//if
                 else if (m_messageIndex == 17)
                 {
-                    Vector2 cow = UIManager.sideBars[(int)PlayerId.Two].Special.Position;
+                    Vector2 cow = UIManager.sideBars[(int)PlayerId.Two - 1].Special.Position;
                     // Player two's sidebar is on the other side, so the arrow turns the other way
                     // and sits to the left of the button.
                     m_arrow.Rotation = MathHelper.ToRadians(270);
