@@ -133,6 +133,13 @@ namespace FarmFury
         //-------------------
         public override void Update(GameTime gameTime)
         {
+            // After the last message the state is shut down but stays current until the next
+            // Draw, and a slow frame can update it again before that.
+            if (m_phase == Phase.End)
+            {
+                return;
+            }//if
+
             float delta = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             base.Update(gameTime);

@@ -7,11 +7,11 @@ namespace GameHost
 {
     /// <summary>
     /// A plain game loop for the engine library's scenarios: input is read first each frame, as
-    /// the game does, then Tick, then the components.
+    /// the game does, then OnUpdate, then the components.
     /// </summary>
     public class BareGame : Game
     {
-        public Action Tick;
+        public Action OnUpdate;
 
         public BareGame()
         {
@@ -21,7 +21,7 @@ namespace GameHost
         protected override void Update(GameTime gameTime)
         {
             XnInput.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
-            Tick?.Invoke();
+            OnUpdate?.Invoke();
             base.Update(gameTime);
         }
 

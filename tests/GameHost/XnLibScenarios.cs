@@ -54,7 +54,7 @@ namespace GameHost
             menu.AddMenuItem("second", new Vector2(100, 130));
             menu.AddMenuItem("third", new Vector2(100, 160));
             menu.AddController(PlayerIndex.One);
-            ((BareGame)s.Game).Tick = () => menu.Update(1 / 60f);
+            ((BareGame)s.Game).OnUpdate = () => menu.Update(1 / 60f);
             VirtualPad pad = new VirtualPad();
             yield return 10;
 
