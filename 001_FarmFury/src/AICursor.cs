@@ -268,9 +268,11 @@ namespace FarmFury
         {
             Player owner = GameManager.GetPlayer((PlayerId)(_index + 1));
 
-            // The base state also waits while the factory limit is reached, so the hoover keeps
-            // collecting.
-            if (owner.Money > _nextMoney && !owner.IsFactoryLimit)
+            // At the factory limit only an upgrade is left to save for, which the Basic cursor
+            // never makes, so it keeps collecting; the Balanced cursors that share this state
+            // go back to upgrade.
+            if (owner.Money > _nextMoney && (!owner.IsFactoryLimit || GameManager.GetAIType(owner.CharacterType) != AICStates.Basic
+                && owner.Factories.Exists(f => ((Factory)f).Level < 5)))
             {
                 owner.DeactivateHoover();
             }
