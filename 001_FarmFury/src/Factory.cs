@@ -151,6 +151,8 @@ namespace FarmFury
 
         public override void OnDeath()
         {
+            // A decoy's or tower's bar was also handed to UIManager, which drops dead bars.
+            healthB.IsDead = true;
             healthB = null;
             if (effect != null) effect.toDestroy = true;
             effect = null;
