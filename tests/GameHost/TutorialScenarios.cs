@@ -94,6 +94,39 @@ namespace GameHost
             s.Check(!cursor.HasGhost, "A places it");
         }
 
+        /// <summary>
+        /// Hoovers with the sticks alone while the tutorial waits for the gore cash: the right
+        /// stick points the nozzle at the nearest gore on player one's half, the left stick moves
+        /// the nozzle onto it.
+        /// </summary>
+        static IEnumerable<int> HooverGore(Script s, VirtualPad pad, int frames)
+        {
+            Game1 game = (Game1)s.Game;
+            Hoover hoover = GameManager.GetPlayer(PlayerId.One).hoover;
+            float nozzle = TextureManager.GameTextures.Hoover.Height * 0.5f;
+            for (int i = 0; i < frames && Phase(game) == "WaitCollectGore"; ++i)
+            {
+                Gore gore = UpdateDrawPump.GorePool.ActiveNodes.Select(n => n.Item)
+                    .Where(g => !g.IsDead && g.Position.X > 220 && g.Position.X < 640)
+                    .OrderBy(g => Vector2.Distance(g.Position, hoover.Position)).FirstOrDefault();
+                Vector2 aim = Vector2.Zero, move = Vector2.Zero;
+                if (gore != null && gore.Position != hoover.Position)
+                {
+                    aim = Vector2.Normalize(gore.Position - hoover.Position);
+                    move = gore.Position - (hoover.Position + aim * nozzle);
+                    if (move != Vector2.Zero)
+                        move.Normalize();
+                }
+                pad.Axis(VirtualPad.LeftX, (short)(move.X * 32767));
+                pad.Axis(VirtualPad.LeftY, (short)(move.Y * 32767));
+                pad.Axis(VirtualPad.RightX, (short)(aim.X * 32767));
+                pad.Axis(VirtualPad.RightY, (short)(aim.Y * 32767));
+                yield return 1;
+            }
+            foreach (int axis in new[] { VirtualPad.LeftX, VirtualPad.LeftY, VirtualPad.RightX, VirtualPad.RightY })
+                pad.Axis(axis, 0);
+        }
+
         public static IEnumerable<int> English(Script s)
         {
             Game1 game = (Game1)s.Game;
@@ -134,20 +167,9 @@ namespace GameHost
             s.Check(UpdateDrawPump.GoreCount > 0, "the animals fight until gore falls");
             foreach (int f in PageTo(s, pad, 11)) yield return f;
 
-            // Five gore pay for the upgrade instead of thirty; the hoover's nozzle is put on the
-            // nearest gore on player one's field each frame.
-            GameDataLib.GameData.GetInstance().GoreCash = 60;
-            float nozzle = TextureManager.GameTextures.Hoover.Height * 0.5f;
-            for (int i = 0; i < 3600 && Phase(game) == "WaitCollectGore"; ++i)
-            {
-                Gore gore = UpdateDrawPump.GorePool.ActiveNodes.Select(n => n.Item)
-                    .Where(g => !g.IsDead && g.Position.X > 220 && g.Position.X < 640)
-                    .OrderBy(g => Vector2.Distance(g.Position, p1.hoover.Position)).FirstOrDefault();
-                if (gore != null && p1.hoover.active)
-                    p1.hoover.Position = gore.Position + new Vector2(0, nozzle);
-                yield return 1;
-            }
-            s.Check(Phase(game) == "UpgradeMessage", "collecting gore to 350 brings the upgrade");
+            foreach (int f in HooverGore(s, pad, 3 * 60 * 60)) yield return f;
+            s.Check(Phase(game) == "UpgradeMessage", "hoovering gore on player one's half to 350 within three minutes brings the upgrade");
+            s.Check(GameManager.GetPlayer(PlayerId.Two).Factories.Count == 1, "player two's farm still stands");
             foreach (int f in PageTo(s, pad, 13)) yield return f;
             foreach (int f in TakeButton(s, pad, UIManager.sideBars[0].Upgrade.Position)) yield return f;
             foreach (int f in Place(s, pad, p1.Factories[0].Position)) yield return f;

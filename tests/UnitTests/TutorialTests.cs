@@ -10,7 +10,7 @@ namespace UnitTests
         [Fact]
         public void EnglishTutorialRunsToItsLastMessageAndBackToTheMenu()
         {
-            Host.Run("TutorialScenarios.English", 120);
+            Host.Run("TutorialScenarios.English", 300);
         }
 
         [Fact]
