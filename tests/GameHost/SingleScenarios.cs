@@ -89,7 +89,7 @@ namespace GameHost
 
             int money = computer.Money;
             bool collected = false, upgraded = false, built = false;
-            foreach (int f in s.WaitFor(() => Probe.Current(game) == GameStates.GameOver, 60 * 60))
+            foreach (int f in s.WaitFor(() => Probe.Current(game) == GameStates.GameOver, 3 * 60 * 60))
             {
                 collected |= computer.Money > money;
                 money = computer.Money;

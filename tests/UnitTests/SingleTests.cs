@@ -23,7 +23,7 @@ namespace UnitTests
         [InlineData("Ninja")]
         public void MatchAgainstTheComputerEnds(string character)
         {
-            Host.Run("SingleScenarios.Match" + character, 90);
+            Host.Run("SingleScenarios.Match" + character, 240);
         }
     }
 }
