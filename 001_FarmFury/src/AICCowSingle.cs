@@ -82,7 +82,7 @@ namespace FarmFury
                     if (o2.Money < GameData.GetInstance().CowFacoryCost || o2.IsFactoryLimit)
                     {
                         _isUndecided = true;
-                        base.SwitchToHoover(o2);
+                        SwitchToHoover(o2);
                     }
                 }
                 else

@@ -70,8 +70,8 @@ namespace FarmFury
                     SetToIcon(UIManager.sideBars[_index].MouseFac);
                     if (o2.Money < GameData.GetInstance().MouseFactoryCost || o2.IsFactoryLimit)
                     {
-                        // Unlike the cow variant, this branch leaves the controller decided.
-                        base.SwitchToHoover(o2);
+                        _isUndecided = true;
+                        SwitchToHoover(o2);
                     }
                 }
                 else

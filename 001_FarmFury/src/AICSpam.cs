@@ -371,10 +371,16 @@ namespace FarmFury
                     SwitchToHoover(owner);
                     return;
                 }
-                // Samples random points until one does not collide; if the build area is full this
-                // loop never ends.
+                // Samples random points until one does not collide; if the build area is too full
+                // to find one in 100 tries, control goes back to the money collector instead.
+                int attempts = 0;
                 while (isNotColliding == false)
                 {
+                    if (++attempts > 100)
+                    {
+                        SwitchToHoover(owner);
+                        return;
+                    }
                     // Y is kept below the top bar plus a 25-pixel margin and far enough from the
                     // bottom edge to fit the cursor texture.
                     _targetPos.Y = _rand.Next(

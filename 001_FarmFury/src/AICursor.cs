@@ -134,9 +134,10 @@ namespace FarmFury
 
                 (_states.ActiveState as AICSpam)._speed = Speed;
             }
-            // Runs again outside the active check, so the slowdown can expire even while the
-            // cursor is inactive.
-            UpdateSlowdown(time);
+            // Runs in the inactive case too, so the slowdown can expire even while the cursor is
+            // inactive.
+            else
+                UpdateSlowdown(time);
         }
 
         /// <summary>
@@ -254,6 +255,12 @@ namespace FarmFury
             }
             //move the hoover along this line
             _owner.Position = _owner.Position + (_direction * _speed * delta);
+            // Stops on the target instead of moving past it.
+            if (_direction != Vector2.Zero && Vector2.Dot(_targetPos - _owner.Position, _direction) <= 0)
+            {
+                _owner.Position = _targetPos;
+                _direction = Vector2.Zero;
+            }
 
 
             //decide what to do next, spam factories
@@ -293,12 +300,12 @@ namespace FarmFury
                 left = 0;
                 // Each side searches its half plus two extra columns past the middle, so cells at
                 // the centre line can be chosen by both sides.
-                right = (int)(grid.GetLength(0) *0.5f) + 2;
+                right = (int)(grid.GetLength(1) *0.5f) + 2;
             }
             else
             {
-                left = (int)(grid.GetLength(0) * 0.5f) - 2;
-                right = grid.GetLength(0);
+                left = (int)(grid.GetLength(1) * 0.5f) - 2;
+                right = grid.GetLength(1);
             }
             Point checkedPos = new Point(-1, -1);
             //search for the highest money
@@ -459,6 +466,7 @@ namespace FarmFury
             // Saving starts at one mouse factory's cost and is kept below 1200.
             _minNextMoney = GameDataLib.GameData.GetInstance().MouseFactoryCost;
             _maxNextMoney = 1200;
+            _nextMoney = _rand.Next(_minNextMoney, _maxNextMoney);
         }
 
         protected override void DecideNextAction()

@@ -119,9 +119,8 @@ namespace FarmFury
                 // gives a usable cell.
                 c.Position = new Vector2(400,300);
             }
-            // Example: spacing 71 and X 300 give 4, then minus 1 gives column 3. The subtraction
-            // applies to X only.
-            Point index = new Point((int)(c.Position.X / (float)_spacingX) - 1, (int)(c.Position.Y / (float)_spacingY));
+            // Example: spacing 71 and X 300 give column 4.
+            Point index = new Point((int)(c.Position.X / (float)_spacingX), (int)(c.Position.Y / (float)_spacingY));
 
             // Positions past the right or bottom edge clamp to the last cell. Negative results are
             // not clamped.
@@ -157,7 +156,7 @@ namespace FarmFury
 
         public void RemoveColidee(CollisionObject c)
         {
-            if (c.Index.Y > 0 && c.Index.X > 0)
+            if (c.Index.Y >= 0 && c.Index.X >= 0)
             {
                 grid[c.Index.Y, c.Index.X].Remove(c);
             }
@@ -337,8 +336,8 @@ namespace FarmFury
 
         /// <summary>
         /// Dead objects never collide. Same-owner pairs only collide when both identities sort at
-        /// or below Hoove. The test compares squared distance with r1² + r2²: radii 3 and 4 give
-        /// 25, so a hit needs distance under 5.
+        /// or below Hoove. The test compares squared distance with (r1 + r2)²: radii 3 and 4 give
+        /// 49, so a hit needs distance under 7.
         /// </summary>
         public static bool CollisionCheck(CollisionObject obj1, CollisionObject obj2)
         {
@@ -356,7 +355,7 @@ namespace FarmFury
             bool RC = false;
             float distSq = Vector2.DistanceSquared(obj1.Position, obj2.Position);
 
-            if (distSq < obj1.Radius * obj1.Radius + obj2.Radius * obj2.Radius)
+            if (distSq < (obj1.Radius + obj2.Radius) * (obj1.Radius + obj2.Radius))
 			{
                 RC = true;
             }
@@ -374,7 +373,7 @@ namespace FarmFury
             {
                 float distSq = Vector2.DistanceSquared(PlayerTwo[i].Position, pos);
 
-                if (distSq < (PlayerTwo[i].Radius * PlayerTwo[i].Radius) + (radius * radius))
+                if (distSq < (PlayerTwo[i].Radius + radius) * (PlayerTwo[i].Radius + radius))
                 {
                     return true;
                 }
@@ -383,7 +382,7 @@ namespace FarmFury
             {
                 float distSq = Vector2.DistanceSquared(PlayerOne[i].Position, pos);
 
-                if (distSq < (PlayerOne[i].Radius * PlayerOne[i].Radius) + (radius * radius))
+                if (distSq < (PlayerOne[i].Radius + radius) * (PlayerOne[i].Radius + radius))
                 {
                     return true;
                 }

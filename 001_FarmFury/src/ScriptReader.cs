@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 
@@ -85,13 +86,14 @@ namespace FarmFury
 
 		~ScriptReader()
 		{
-			m_scripts.Clear();
+			m_scripts?.Clear();
 			m_scripts = null;
 		}
 
 		public void Load(ContentManager content, string fileName)
 		{
-			m_scripts = content.Load<List<string>>(_SCRIPT_DIR + fileName);
+			// A copy, so Clear and the finalizer never empty the list that the content manager caches.
+			m_scripts = new List<string>(content.Load<List<string>>(_SCRIPT_DIR + fileName));
 		}
 
 		public void Clear()
@@ -132,7 +134,7 @@ namespace FarmFury
 					// Scripts number characters from 1 and the enum from 0. For example,
 					// "2,100,50" gives CharacterType value 1 at (100, 50).
 					data.CharacterType = (CharacterType)(int.Parse(charaComponents[0]) - 1);
-					data.Position = new Vector2(float.Parse(charaComponents[1]), float.Parse(charaComponents[2]));
+					data.Position = new Vector2(float.Parse(charaComponents[1], CultureInfo.InvariantCulture), float.Parse(charaComponents[2], CultureInfo.InvariantCulture));
 					m_currentCommandIndex++;
 					break;
 
@@ -201,7 +203,7 @@ namespace FarmFury
 					data.Type = CommandType.PlaySE;
 					data.Text = seComponents[0];
 					// The argument has the form "name,volume", for example "hit,0.8".
-					data.Volume = float.Parse(seComponents[1]);
+					data.Volume = float.Parse(seComponents[1], CultureInfo.InvariantCulture);
 					m_currentCommandIndex++;
 					break;
 					
@@ -209,7 +211,7 @@ namespace FarmFury
 					var bgmComponents = m_scripts[m_currentCommandIndex].Split(new char[] { ',' });
 					data.Type = CommandType.PlayBGM;
 					data.Text = bgmComponents[0];
-					data.Volume = float.Parse(bgmComponents[1]);
+					data.Volume = float.Parse(bgmComponents[1], CultureInfo.InvariantCulture);
 					m_currentCommandIndex++;
 					break;
 
@@ -217,7 +219,7 @@ namespace FarmFury
 					var voiceComponents = m_scripts[m_currentCommandIndex].Split(new char[] { ',' });
 					data.Type = CommandType.PlayVoice;
 					data.Text = voiceComponents[0];
-					data.Volume = float.Parse(voiceComponents[1]);
+					data.Volume = float.Parse(voiceComponents[1], CultureInfo.InvariantCulture);
 					m_currentCommandIndex++;
 					break;
 

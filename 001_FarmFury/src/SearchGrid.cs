@@ -405,6 +405,29 @@ namespace FarmFury
                     }
                 }
 
+                // The rest of the ring: the cells between its corners and edge midpoints.
+                for (int yy = index.Y - ring; yy <= index.Y + ring; yy++)
+                {
+                    for (int xx = index.X - ring; xx <= index.X + ring; xx++)
+                    {
+                        int dy = Math.Abs(yy - index.Y), dx = Math.Abs(xx - index.X);
+                        if ((dy != ring && dx != ring) || dx == dy || dx == 0 || dy == 0
+                            || yy < 0 || xx < 0 || yy >= _num || xx >= _num)
+                            continue;
+                        count = grid[yy, xx].Count;
+                        for (int i = 0; i < count; i++)
+                        {
+                            float dist = Vector2.DistanceSquared(pos, grid[yy, xx][i].Position);
+                            if (dist < curDist || curDist == -1)
+                            {
+                                curDist = dist;
+                                nearest = grid[yy, xx][i].Position;
+                            }
+                        }
+                        if (count > 0 && nearest == pos) nearest.X += 1;
+                    }
+                }
+
                 // Stop at the first ring that found anything. A closer object in a further ring is
                 // not compared.
                 if (curDist != -1 || nearest != Vector2.Zero)

@@ -95,7 +95,9 @@ namespace FarmFury
                     buttonDown = false;
             }
             // buttonDown stays true until the key is released, so holding the key gives one ghost
-            // per press instead of one every frame.
+            // per press instead of one every frame. A press on a button while holding its own
+            // ghost puts the ghost back, unless the cursor is held still, as while the tutorial
+            // talks.
             if (mouseButton)
             {
                 Rectangle mouseSpace = UIManager.Cursors[owner].GetBounds();
@@ -106,7 +108,8 @@ namespace FarmFury
                     {
                         if (ValidButton == ButtonType.CowFactory || ValidButton == ButtonType.All)
                         {
-                            if (!buttonDown)
+                            if (!buttonDown && !(UIManager.Cursors[owner].HasGhost && UIManager.Cursors[owner].m_isControllerable
+                                && UIManager.Cursors[owner].ghost.type == GhostType.CowFactory))
                             {
                                 UIManager.Cursors[owner].SetGhost(CowFac.SendGhost(UIManager.Cursors[owner]));
                                 buttonDown = true;
@@ -122,7 +125,8 @@ namespace FarmFury
                     {
                         if (ValidButton == ButtonType.MouseFactory || ValidButton == ButtonType.All)
                         {
-                            if (!buttonDown)
+                            if (!buttonDown && !(UIManager.Cursors[owner].HasGhost && UIManager.Cursors[owner].m_isControllerable
+                                && UIManager.Cursors[owner].ghost.type == GhostType.MouseFactory))
                             {
                                 UIManager.Cursors[owner].SetGhost(MouseFac.SendGhost(UIManager.Cursors[owner]));
                                 buttonDown = true;
@@ -138,7 +142,8 @@ namespace FarmFury
                     {
                         if (ValidButton == ButtonType.Upgrade || ValidButton == ButtonType.All)
                         {
-                            if (!buttonDown)
+                            if (!buttonDown && !(UIManager.Cursors[owner].HasGhost && UIManager.Cursors[owner].m_isControllerable
+                                && UIManager.Cursors[owner].ghost.type == GhostType.Upgrade))
                             {
                                 UIManager.Cursors[owner].SetGhost(Upgrade.SendGhost(UIManager.Cursors[owner]));
                                 buttonDown = true;
@@ -154,7 +159,8 @@ namespace FarmFury
                     {
                         if (ValidButton == ButtonType.Special || ValidButton == ButtonType.All)
                         {
-                            if (!buttonDown)
+                            if (!buttonDown && !(UIManager.Cursors[owner].HasGhost && UIManager.Cursors[owner].m_isControllerable
+                                && UIManager.Cursors[owner].ghost.type == GhostType.Special))
                             {
                                 Ghost g = Special.SendGhost(UIManager.Cursors[owner]);
                                 buttonDown = true;

@@ -418,9 +418,9 @@ namespace FarmFury
                 p1.CheckChangeToHooverAuto();
             }//else
 
-            // Checks for exactly two factories: the mouse factory from before plus the new cow
-            // factory.
-            if (p1.Factories.Count == 2)
+            // Checks for at least two factories: the mouse factory from before plus the new cow
+            // factory, and any other built during the wait.
+            if (p1.Factories.Count >= 2)
             {
                 m_timer += delta;
                 if (m_timer >= 1.0)
@@ -500,7 +500,8 @@ namespace FarmFury
             }//if
             else if (m_steps == 1)
             {
-                m_interpolationAmount += delta * 1.0f;
+                // Held at the deploy spot while a deploy fails, instead of sliding on past it.
+                m_interpolationAmount = MathHelper.Min(m_interpolationAmount + delta * 1.0f, 1.0f);
                 cursor.Position = Vector2.Lerp(m_moveStartPos, m_moveEndPos, m_interpolationAmount);
 
                 if (m_interpolationAmount >= 1)

@@ -372,9 +372,6 @@ namespace FarmFury
             // Level is used as a 0-based index into the per-level tables, so Level must be at
             // least 1 and no greater than the table length.
             int t = Level - 1;
-            // DefaultHealth is taken before Health is recomputed below, so it holds the previous
-            // Health value, not the new maximum.
-            DefaultHealth = Health;
             if ((int)this.identity == (int)Identity.Mouse)
             {
                 float multiplyer = GameData.GetInstance().MouseLevelMultiplyer[t];
@@ -397,6 +394,8 @@ namespace FarmFury
                 ExplodeDmg = GameData.GetInstance().CowExplodeDamage[t];
                 GoreCount = GameData.GetInstance().CowGoreCount;
             }
+            // The new maximum, which heals restore.
+            DefaultHealth = Health;
             // Player two moves leftwards, so its speed is negative. Every caller of SetStats
             // relies on Speed being recomputed here before the sign flip.
             if (Owner == 2)
@@ -482,9 +481,9 @@ namespace FarmFury
             {
                 // float.MinValue is the most negative float, not the smallest positive one.
                 // Dividing by it gives a negative zero, so coincident objects get no extra
-                // repulsion, only the normalised push. That push is itself NaN when the vector is
-                // zero.
+                // repulsion, only the normalised push, which for them is along X.
                 distance = float.MinValue;
+                pain = Vector2.UnitX;
             }
             pain.Normalize();
             // The push grows as the objects get closer. For example, with Repel 10 at distance 20,

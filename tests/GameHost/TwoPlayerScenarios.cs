@@ -107,6 +107,12 @@ namespace GameHost
             s.Check(Probe.Current(game) == GameStates.Play && PlayPhase(game) == PlayState.States.InGame, "Resume returns to the match");
 
             SideBar bar = UIManager.sideBars[0];
+            foreach (int f in ToButton(s, one, bar.CowFac)) yield return f;
+            foreach (int f in s.Press(one, VirtualPad.A)) yield return f;
+            s.Check(UIManager.Cursors[0].HasGhost, "A on the button takes its ghost");
+            foreach (int f in s.Press(one, VirtualPad.A)) yield return f;
+            s.Check(!UIManager.Cursors[0].HasGhost, "A on the button again puts the ghost back");
+
             GameData data = GameData.GetInstance();
             foreach (int f in BuildFarm(s, one, bar.CowFac, data.CowFacoryCost)) yield return f;
 

@@ -153,5 +153,64 @@ namespace UnitTests
             Assert.False(Decide());
             Assert.True(Heads(bar.CowFac) || Heads(bar.MouseFac));
         }
+
+        [Theory]
+        [InlineData(AICStates.MouseSingle, 900)]
+        [InlineData(AICStates.CowSingle, 1000)]
+        public void SingleWithNoFarmToUpgradeSavesForANewFarm(AICStates mode, int cost)
+        {
+            Setup(mode, 0, 3, 1);
+            Assert.True(Decide());
+            last.IsDead = true;
+            first.Level = 5;
+            Assert.True(Decide());
+            Assert.Equal(cost, Goal);
+        }
+
+        /// <summary>
+        /// With no free spot in its build strip, the cursor hands over to the hoover instead of
+        /// searching for ever.
+        /// </summary>
+        [Fact]
+        public void CrowdedBuildStripHandsOverToTheHoover()
+        {
+            Setup(AICStates.Basic, 10000, 5, 1);
+            TextureManager.GameTextures.CowFactories = new[] { TextureManager.GameTextures.Hoover };
+            CollisionManager.GetInstance().Clear();
+            CollisionManager.GetInstance().PlayerOne.Add(new Factory { Owner = 1, Position = new Vector2(400, 360), Radius = 5000 });
+            PlayerCursor cursor = UIManager.Cursors[0];
+            cursor.ghost = new Ghost(cursor.Position, TextureManager.UITexture.Button_MouseFactory, 1, cursor, GhostType.MouseFactory);
+            cursor.HasGhost = true;
+            player.hoover.active = false;
+
+            Assert.True(System.Threading.Tasks.Task.Run(() => state.SetToPlace()).Wait(5000));
+            Assert.True(player.hoover.active);
+        }
+
+        /// <summary>
+        /// With no gore about, the computer's hoover goes to its half's start point and stays.
+        /// </summary>
+        [Fact]
+        public void HooverStopsAtItsTarget()
+        {
+            Setup(AICStates.Basic, 0, 5, 1);
+            UpdateDrawPump.Assemble();
+            AIHSpam hoover = (AIHSpam)((AIHoover)player.hoover)._states.ActiveState;
+            player.hoover.Position = new Vector2(200, 360);
+            for (int i = 0; i < 60; ++i)
+                hoover.Update(0.1f);
+            Assert.Equal(new Vector2(390, 360), player.hoover.Position);
+        }
+
+        [Fact]
+        public void CursorSlowdownLastsItsPeriod()
+        {
+            Setup(AICStates.Basic, 0, 5, 1);
+            Cursor cursor = UIManager.Cursors[0];
+            cursor.active = true;
+            cursor.ChangeSpeed(0.5f);
+            cursor.Update(cursor.m_slowDownPeriod * 0.6f);
+            Assert.True(cursor.m_isSlow);
+        }
     }
 }
