@@ -279,6 +279,7 @@ namespace FarmFury
                         // Flips the fade colour back before fading out, after OnEnter flipped it
                         // for the fade in.
                         Game1.Fade.SwitchFadeColour();
+                        Game1.Fade.StartFade(.35f);
                         m_phase = Phases.FadeOut;
                         break;
                 }

@@ -175,9 +175,8 @@ namespace FarmFury
         protected virtual void EmitSlowdownEffect()
         {
             int numToEmit = 24;
-            // The division is done in integers, giving 15. This value is added to currentRad,
-            // which is in radians.
-            double rotationStep = 360 / numToEmit;
+            // An even ring: a full turn in radians, shared out over the particles.
+            double rotationStep = MathHelper.TwoPi / numToEmit;
             // The ring radius is 10 pixels beyond half the texture width.
             float radius = Origin.X + 10.0f;
             double currentRad = 0.0;

@@ -185,7 +185,7 @@ namespace FarmFury
 				if (effects[i].effectDuration < 0)
 				{
 					effects.RemoveAt(i);
-					i = 0;
+					--i;
 				}
 			}
 			// Count is taken after pruning, so effects created during these updates wait for the
@@ -200,7 +200,7 @@ namespace FarmFury
 				if (pEffects[qq].toDestroy == true)
 				{
 					pEffects.RemoveAt(qq);
-					qq = 0;
+					--qq;
 				}
 			}
 			count = pEffects.Count;
@@ -213,7 +213,7 @@ namespace FarmFury
 				if (tEffects[gu].toDestroy == true)
 				{
 					tEffects.RemoveAt(gu);
-					gu = 0;
+					--gu;
 				}
 			}
 			count = tEffects.Count;

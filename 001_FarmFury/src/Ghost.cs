@@ -435,7 +435,7 @@ namespace FarmFury
                 Point index = new Point((int)(parent.Position.X / SearchGrid._spacingX), (int)(parent.Position.Y / SearchGrid._spacingY));
                 GameManager.Search.Explode(index, parent.Position, Owner, true);
                 GameManager.GetEffects().Mode = SpriteMode.LargeDot;
-                GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork, 150, EffectManager.GoodExplosionColor, Position, 
+                GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork, 150, EffectManager.GoodExplosionColor, parent.Position, 
                     100.0f, 2.0f, 0, MathHelper.TwoPi, 2);
                 p.Ability.UseAbility();
                 retTrue = true;

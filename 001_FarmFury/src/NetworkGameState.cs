@@ -32,7 +32,10 @@ namespace FarmFury
 
         public override void Shutdown()
         {
-
+            if (m_networkSession != null && !m_networkSession.IsDisposed)
+            {
+                m_networkSession.Dispose();
+            }
         }
 
         public override void OnEnter(GameStates prevState)

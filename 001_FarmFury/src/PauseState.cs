@@ -235,8 +235,7 @@ namespace FarmFury
 
                if (m_restartMenu.IsSelected)
                {
-                   if (m_restartMenu.HasMoved)
-                       SoundManager.PlaySE(SEType.MenuSelect);
+                   SoundManager.PlaySE(SEType.MenuSelect);
 
                    switch (m_restartMenu.CurrentIndex)
                    {
@@ -271,8 +270,7 @@ namespace FarmFury
 
            if (m_toMenu.IsSelected)
            {
-               if (m_toMenu.HasMoved)
-                   SoundManager.PlaySE(SEType.MenuSelect);
+               SoundManager.PlaySE(SEType.MenuSelect);
 
                switch (m_toMenu.CurrentIndex)
                {

@@ -55,7 +55,7 @@ namespace FarmFury
         {
             // The leading copy is skipped once it has scrolled past the screen; the trailing copy
             // is always drawn.
-            if (m_scrollSpeed > 0 && m_position.X < m_screenLength || m_scrollSpeed < 0 && m_position.X > 0)
+            if (m_scrollSpeed >= 0 && m_position.X < m_screenLength || m_scrollSpeed < 0 && m_position.X > 0)
             {
                 sp.Draw(m_texture, m_position, null, Color.White, 0f, m_textureOrigin, 1f, m_flip, 0f);
             }
