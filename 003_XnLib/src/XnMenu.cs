@@ -357,13 +357,13 @@ public class XnMenu
 	{
 		HasMoved = true;
 		m_previousMenuItem = m_currentMenuItem;
-		// Example: with 5 items at index 3 and moveAmount 4, target 7 becomes 4 when looping, or
-		// level 3 gives index 2 when not looping.
+		// Example: with 5 items at index 3 and moveAmount 4, target 7 becomes 4 when not looping,
+		// or level 3 gives index 2 when looping.
 		int target = m_currentMenuItem + moveAmount;
 
 		if (target >= m_menuItems.Count)
 		{
-			if (isLoop)
+			if (!isLoop)
 				target = m_menuItems.Count - 1;
 			else
 			{
@@ -423,11 +423,10 @@ public class XnMenu
 		// made after it.
 		HasMoved = false;
 
-		// Moves forward off a disabled current item without wrapping, so a disabled last item runs
-		// the index past the end and throws.
+		// Moves forward off a disabled current item, wrapping from the last item to the first.
 		while (!m_menuItems[m_currentMenuItem].Enabled)
 		{
-			m_currentMenuItem++;
+			m_currentMenuItem = (m_currentMenuItem + 1) % m_menuItems.Count;
 		}
 
 		// loop through the controllers to see if a controller is pressing up/down(left/right)
@@ -493,11 +492,13 @@ public class XnMenu
 		}
 
 		// loop through the controllers to see if a controller pressed the A button
+		// m_selected is cleared first, so a selection lasts only one frame, even with no
+		// controllers monitored.
+		m_selected = false;
 		int num = m_controllers.Count;
 		for (int i = 0; i < num; i++)
 		{
-			// The loop stops at the first controller pressing A or Start; otherwise m_selected is
-			// cleared, so selection lasts only one frame.
+			// The loop stops at the first controller pressing A or Start.
 			if (XnInput.IsPressed(m_controllers[i], Buttons.A) || XnInput.IsPressed(m_controllers[i], Buttons.Start))
 			{
 				m_selected = true;
