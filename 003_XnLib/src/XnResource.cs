@@ -32,22 +32,23 @@ public static class XnResource
 	/// <param name="game"></param>
 	public static void Initialize(Game game)
 	{
-		// Must run before any Load call, since the loaders use m_game without checking it.
+		// Must run before any Load or Clear call, since they use m_game without checking it.
 		m_game = game;
 		ContentPath = game.Content.RootDirectory;
 	}
 
 	/// <summary>
 	/// Removes all textures, fonts, sound effects
-	/// and songs from the resource manager.
+	/// and songs from the resource manager, and unloads the game's content manager, which
+	/// disposes everything loaded through it.
 	/// </summary>
 	public static void Clear()
 	{
 		// Fonts are only removed, not disposed, as SpriteFont is not IDisposable in XNA 4.0.
 		foreach (KeyValuePair<string, Texture2D> texture in m_textures)
 		{
-			// Content loaded through the ContentManager is still cached there, so loading the same
-			// path again returns the disposed instance unless Content is unloaded too.
+			// Content loaded through the ContentManager is cached there too, so Content is unloaded
+			// below and loading the same path again reads it afresh.
 			texture.Value.Dispose();
 		}
 
@@ -65,6 +66,8 @@ public static class XnResource
 		{
 			spriteBatch.Value.Dispose();
 		}
+
+		m_game.Content.Unload();
 
 		m_textures.Clear();
 		m_fonts.Clear();
@@ -92,11 +95,11 @@ public static class XnResource
 	public static Texture2D LoadTexture(string path, string key)
 	{
 		Texture2D texture = m_game.Content.Load<Texture2D>(path);
-		// The black-to-transparent rewrite changes the texture held in the ContentManager cache,
-		// so every later load of this path sees it.
-		SetAlpha(texture);
-		// Dictionary.Add throws on a duplicate key, and this happens after the texture has already
-		// been altered.
+		// The black-to-transparent rewrite goes into a copy, so the texture held in the
+		// ContentManager cache stays as loaded for later loads of this path.
+		texture = SetAlpha(texture);
+		// Dictionary.Add throws on a duplicate key, and this happens after the copy has already
+		// been made.
 		m_textures.Add(key, texture);
 		return texture;
 	}
@@ -113,7 +116,7 @@ public static class XnResource
 		Texture2D texture = m_game.Content.Load<Texture2D>(path);
 		if (!noAlpha)
 		{
-			SetAlpha(texture);
+			texture = SetAlpha(texture);
 		}
 		// A duplicate key throws here too, whichever alpha choice was made.
 		m_textures.Add(key, texture);
@@ -289,8 +292,9 @@ public static class XnResource
 	/// <summary>
 	/// Changes pixels with black values to transparent pixels
 	/// </summary>
-	/// <param name="tex">Texture to be modified</param>
-	private static void SetAlpha(Texture2D tex)
+	/// <param name="tex">Texture to be read, which is left unchanged</param>
+	/// <returns>A copy of the texture with black pixels made transparent</returns>
+	private static Texture2D SetAlpha(Texture2D tex)
 	{
 		// GetData into a Color array requires a Color surface format; other formats throw here.
 		Color[] data = new Color[tex.Width * tex.Height];
@@ -313,6 +317,8 @@ public static class XnResource
 			}
 		}
 
-		tex.SetData(transparentData);
+		Texture2D copy = new Texture2D(tex.GraphicsDevice, tex.Width, tex.Height);
+		copy.SetData(transparentData);
+		return copy;
 	}
 }
