@@ -63,10 +63,12 @@ public class XnEngine : Game
 		m_spriteBatch = XnResource.CreateSpriteBatch(base.GraphicsDevice, "base");
 
 		m_stateManager = new XnGameStateManager<string>(this, m_graphics);
+		AddStates();
 	}
 
 	/// <summary>
-	/// Add your states here. Instantiante and store state keys in a const field.
+	/// Add your states here. Instantiante and store state keys in a const field. Called at the end of
+	/// LoadContent, once the state manager exists.
 	/// </summary>
 	protected virtual void AddStates()
 	{

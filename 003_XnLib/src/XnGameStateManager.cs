@@ -13,6 +13,8 @@ namespace XnLib
 	{
 		// private data members
         bool m_isChangeStateThisFrame;
+        // whether the pending change calls OnExit on the state it leaves
+        bool m_isCallExitThisFrame;
         // dictionary that holds all game states
         private Dictionary<T, XnGameState<T>> m_gameStates = new Dictionary<T, XnGameState<T>>();
 
@@ -115,7 +117,8 @@ namespace XnLib
                 // previous one, after m_currentState is overwritten. This throws if the next key
                 // was never added.
                 T temp = m_currentState;
-                CurrentGameState.OnExit(m_nextState);
+                if (m_isCallExitThisFrame)
+                    CurrentGameState.OnExit(m_nextState);
                 m_currentState = m_nextState;
                 CurrentGameState.OnEnter(temp);
             }
@@ -126,14 +129,15 @@ namespace XnLib
         public void ChangeState(T newState)
         {
             m_isChangeStateThisFrame = true;
+            m_isCallExitThisFrame = true;
             m_nextState = newState;
         }
 
         // change state with the ability to not call exit on current state
         public void ChangeState(T newState, bool doCallExit)
         {
-            if (doCallExit)
-                m_isChangeStateThisFrame = true;
+            m_isChangeStateThisFrame = true;
+            m_isCallExitThisFrame = doCallExit;
             m_nextState = newState;
         }
 

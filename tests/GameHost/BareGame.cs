@@ -31,4 +31,21 @@ namespace GameHost
             base.Draw(gameTime);
         }
     }
+
+    /// <summary>
+    /// A game on the engine library's own XnEngine, whose states are the two that AddStates adds.
+    /// </summary>
+    public class EngineGame : XnEngine
+    {
+        public XnGameStateManager<string> States
+        {
+            get { return m_stateManager; }
+        }
+
+        protected override void AddStates()
+        {
+            m_stateManager.AddState("first", new XnLibScenarios.NoteState(this, "first"));
+            m_stateManager.AddState("second", new XnLibScenarios.NoteState(this, "second"));
+        }
+    }
 }

@@ -8,7 +8,7 @@ namespace GameHost
     /// <summary>
     /// Runs one scripted scenario in a game of its own and exits with the count of failed checks.
     /// Usage: GameHost Class.Method [seconds]. The engine library's scenarios run on a bare game
-    /// loop, all others on Game1 as Program starts it.
+    /// loop (its Engine scenario on an XnEngine), all others on Game1 as Program starts it.
     /// </summary>
     public static class Program
     {
@@ -20,7 +20,7 @@ namespace GameHost
             double limit = args.Length > 1 ? double.Parse(args[1]) : 60;
 
             Script script;
-            using (Game game = name[0] == "XnLibScenarios" ? new BareGame() : new FarmFury.Game1())
+            using (Game game = name[1] == "Engine" ? new EngineGame() : name[0] == "XnLibScenarios" ? new BareGame() : new FarmFury.Game1())
             {
                 script = new Script(game, scenario, limit);
                 game.Components.Add(script);

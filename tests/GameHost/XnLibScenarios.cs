@@ -76,6 +76,36 @@ namespace GameHost
             s.Check(!menu.IsSelected, "the selection lasts one frame");
         }
 
+        /// <summary>
+        /// A screen that only notes its entries and exits.
+        /// </summary>
+        public class NoteState : XnGameState<string>
+        {
+            public static List<string> Notes = new List<string>();
+            string m_key;
+            public NoteState(Game game, string key) : base(game) { m_key = key; }
+            public override void OnEnter(string prevState) { Notes.Add("enter " + m_key); }
+            public override void OnExit(string nextState) { Notes.Add("exit " + m_key); }
+            public override void Update(GameTime gameTime) { }
+            public override void Draw(GameTime gameTime) { }
+            public override void Initialize() { }
+            public override void Shutdown() { }
+        }
+
+        public static IEnumerable<int> Engine(Script s)
+        {
+            XnGameStateManager<string> states = ((EngineGame)s.Game).States;
+            s.Check(states.GameStates.Count == 2 && states.CurrentState == "first", "the engine registers the states of AddStates");
+            states.ChangeState("second", false);
+            states.Draw(new GameTime());
+            s.Check(states.CurrentState == "second" && string.Join(",", NoteState.Notes) == "enter first,enter second", "a change without exit enters the next state");
+
+            XnResource.LoadTexture("UI/boxRect", "box", true);
+            XnResource.Clear();
+            s.Check(!XnResource.LoadTexture("UI/boxRect", "box", true).IsDisposed, "a texture loaded again after Clear is not disposed");
+            yield return 1;
+        }
+
         public static IEnumerable<int> KeyLog(Script s)
         {
             VirtualPad pad = new VirtualPad();

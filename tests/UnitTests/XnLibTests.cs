@@ -29,6 +29,12 @@ namespace UnitTests
             Host.Run("XnLibScenarios.KeyLog");
         }
 
+        [Fact]
+        public void EngineStatesAndResources()
+        {
+            Host.Run("XnLibScenarios.Engine");
+        }
+
         static XnMenu Menu(int items)
         {
             XnMenu menu = new XnMenu(null, Color.Red, Color.White);
