@@ -125,18 +125,17 @@ namespace XnLib
 			string name = Path.Combine(Directory.GetCurrentDirectory(), file);
 
 			XmlSerializer serializer = new XmlSerializer(typeof(LogData));
-			FileStream stream = new FileStream(name, FileMode.Open);
+			// Both are disposed on leaving, also when deserialization throws.
+			using FileStream stream = new FileStream(name, FileMode.Open);
 
 			XmlReaderSettings settings = new XmlReaderSettings();
 			// DTDs are rejected and no resolver is set, so reading fetches no external entities.
 			settings.DtdProcessing = DtdProcessing.Prohibit;
 			settings.XmlResolver = null;
-			XmlReader reader = XmlReader.Create(stream, settings);
+			using XmlReader reader = XmlReader.Create(stream, settings);
 
 			// This replaces the whole log, including anything recorded before.
 			m_logData = (LogData)serializer.Deserialize(reader);
-
-			stream.Close();
 		}
 
 		public bool GetLog(uint frame, Keys key)
