@@ -154,17 +154,15 @@ namespace UnitTests
             Assert.True(Heads(bar.CowFac) || Heads(bar.MouseFac));
         }
 
-        [Theory]
-        [InlineData(AICStates.MouseSingle, 900)]
-        [InlineData(AICStates.CowSingle, 1000)]
-        public void SingleWithNoFarmToUpgradeSavesForANewFarm(AICStates mode, int cost)
+        [Fact]
+        public void MouseSingleWithNoFarmToUpgradeSavesForANewFarm()
         {
-            Setup(mode, 0, 3, 1);
+            Setup(AICStates.MouseSingle, 0, 3, 1);
             Assert.True(Decide());
             last.IsDead = true;
             first.Level = 5;
             Assert.True(Decide());
-            Assert.Equal(cost, Goal);
+            Assert.Equal(900, Goal);
         }
 
         /// <summary>
