@@ -90,8 +90,8 @@ namespace FarmFury
                                                                     fwPosition,
                                                                     60.0f,
                                                                     1.0f,
-                                                                    -XnaGame.HALF_PI,
-                                                                    XnaGame.TWO_PI,
+                                                                    -Xna.MathHelper.PiOver2,
+                                                                    Xna.MathHelper.TwoPi,
                                                                     0.6f);
 
                             GameManager.GetUIEffect().CreateOneShot(OneShotEffects.FireWork3D,
@@ -100,8 +100,8 @@ namespace FarmFury
                                                                     fwPosition,
                                                                     100.0f,
                                                                     1.0f,
-                                                                    -XnaGame.HALF_PI,
-                                                                    XnaGame.QUATER_PI,
+                                                                    -Xna.MathHelper.PiOver2,
+                                                                    Xna.MathHelper.PiOver4,
                                                                     0.7f);
                         }//if
                         else
@@ -139,7 +139,7 @@ namespace FarmFury
                                                                 160.0f,
                                                                 2.0f,
                                                                 0.0f,
-                                                                XnaGame.TWO_PI,
+                                                                Xna.MathHelper.TwoPi,
                                                                 1.75f);
 
                         // The ability is used after the heal and the effect, so the usable check

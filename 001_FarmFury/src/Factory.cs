@@ -162,7 +162,7 @@ namespace FarmFury
             CollisionManager.GetInstance().RemoveColidee(this);
             GameManager.GetEffects().Mode = SpriteMode.LargeDot;
             GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork,
-                150, EffectManager.GoodExplosionColor, Position, 100.0f, 2.0f, 0, MathHelper.Pi * 2, 1f);
+                150, EffectManager.GoodExplosionColor, Position, 100.0f, 2.0f, 0, MathHelper.TwoPi, 1f);
             base.OnDeath();
         }
     }

@@ -11,10 +11,6 @@ namespace FarmFury
     /// </summary>
     class GameObject
     {
-        protected const float Pi = MathHelper.Pi;
-        protected const float PiOver2 = MathHelper.PiOver2;
-        protected const float TwoPi = MathHelper.TwoPi;
-
         public Vector2 Position;
         public Vector2 Origin;
         public float Scale;

@@ -49,7 +49,7 @@ namespace FarmFury
 
             GameManager.GetEffects().Mode = SpriteMode.noGradientDot;
             effect = GameManager.GetEffects().CreateFollowerTrail(PersistentEffects.ParticleFountain, 8, 
-                                                                  this, Color.Red, Vector2.Zero, 30, 1.0f, 0.0f, (float)Math.PI * 2.0f, 0.4f, 0);
+                                                                  this, Color.Red, Vector2.Zero, 30, 1.0f, 0.0f, MathHelper.TwoPi, 0.4f, 0);
         }
 
         public void Setup(Vector2 pos, Texture2D tex, int owner)
@@ -86,7 +86,7 @@ namespace FarmFury
             // the trail is made.
             GameManager.GetEffects().Mode = SpriteMode.noGradientDot;
             effect = GameManager.GetEffects().CreateFollowerTrail(PersistentEffects.ParticleFountain, 6, 
-                                                                  this, Color.Red, Vector2.Zero, 30, 1.0f, 0.0f, (float)Math.PI * 2.0f, 0.45f, 0);
+                                                                  this, Color.Red, Vector2.Zero, 30, 1.0f, 0.0f, MathHelper.TwoPi, 0.45f, 0);
         }
 
         public override void Update(float time)

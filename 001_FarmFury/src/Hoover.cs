@@ -63,7 +63,7 @@ namespace FarmFury
                 {
                     // Y is negated because screen Y grows downward; adding PiOver2 makes rotation
                     // 0 point up, matching the W key below.
-                    Rotation = (float)Math.Atan2(-thumb.Y, thumb.X) + PiOver2;
+                    Rotation = (float)Math.Atan2(-thumb.Y, thumb.X) + MathHelper.PiOver2;
                 }
                 //recyled keyboard code
                 else
@@ -76,11 +76,11 @@ namespace FarmFury
                         if (keyState.IsKeyDown(Keys.W))
                             Rotation = 0;
                         if (keyState.IsKeyDown(Keys.S))
-                            Rotation = Pi;
+                            Rotation = MathHelper.Pi;
                         if (keyState.IsKeyDown(Keys.A))
-                            Rotation = Pi + PiOver2;
+                            Rotation = MathHelper.Pi + MathHelper.PiOver2;
                         if (keyState.IsKeyDown(Keys.D))
-                            Rotation = PiOver2;
+                            Rotation = MathHelper.PiOver2;
                     }
                     else if (Owner == 2)
                     {
@@ -96,10 +96,10 @@ namespace FarmFury
                 // Wraps rotation back into 0 to TwoPi after the keyboard may have pushed it past
                 // either end. A single step is enough because each frame changes it by at most 0.1
                 // or sets it directly.
-                if (Rotation > TwoPi)
-                    Rotation -= TwoPi;
+                if (Rotation > MathHelper.TwoPi)
+                    Rotation -= MathHelper.TwoPi;
                 if (Rotation < 0)
-                    Rotation += TwoPi;
+                    Rotation += MathHelper.TwoPi;
             }
         }
 
@@ -220,7 +220,7 @@ namespace FarmFury
                 relativeEmitr = new Vector2((float)Math.Cos(angle) * radius, (float)Math.Sin(angle) * radius);
                 GameManager.GetEffects().Mode = SpriteMode.VerticalRectangle;
                 GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork3D, 4,
-                    Color.Silver, Position + relativeEmitr, 300, 0.1f, 0.0f, TwoPi,
+                    Color.Silver, Position + relativeEmitr, 300, 0.1f, 0.0f, MathHelper.TwoPi,
                     0.2f);
                 angle += angleIncrement;
             }

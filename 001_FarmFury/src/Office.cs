@@ -127,7 +127,7 @@ namespace FarmFury
             // Mode is set before CreateOneShot so the firework uses small dots.
             GameManager.GetEffects().Mode = SpriteMode.SmallDot;
             GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork3D, 100, EffectManager.GoodExplosionColor,
-                                         Position, 100, 4, 0, MathHelper.Pi * 2.0f, 4.0f);
+                                         Position, 100, 4, 0, MathHelper.TwoPi, 4.0f);
             base.OnDeath();
         }
 

@@ -218,15 +218,15 @@ namespace FarmFury
                 SpriteMode.HorizontalRectangle;
             GameManager.GetUIEffect().CreateOneShot(
                 OneShotEffects.FireWork3D, 25, Color.Olive,
-                hoover.Position, 200, .3f, 0.0f, TwoPi, 1.0f);
+                hoover.Position, 200, .3f, 0.0f, MathHelper.TwoPi, 1.0f);
 
             GameManager.GetUIEffect().CreateOneShot(
                 OneShotEffects.FireWork3D, 25, Color.Orange,
-                hoover.Position, 200, .3f, 0.0f, TwoPi, 1.0f);
+                hoover.Position, 200, .3f, 0.0f, MathHelper.TwoPi, 1.0f);
 
             GameManager.GetUIEffect().CreateOneShot(
                 OneShotEffects.FireWork3D, 25, Color.BlueViolet,
-                hoover.Position, 200, .3f, 0.0f, TwoPi, 1.0f);
+                hoover.Position, 200, .3f, 0.0f, MathHelper.TwoPi, 1.0f);
         }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace FarmFury
         {
             GameManager.GetEffects().Mode = SpriteMode.VerticalRectangle;
             GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork3D, 10, Color.Crimson, 
-                                                   Position, 300, 0.225f, 0, (float)Math.PI * 2, 0.5f);
+                                                   Position, 300, 0.225f, 0, MathHelper.TwoPi, 0.5f);
 
             SoundManager.PlaySE(SEType.UnitDeath, false);
 
