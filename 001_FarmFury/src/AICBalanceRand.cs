@@ -38,47 +38,46 @@ namespace FarmFury
         public override void DecideNextAction()
         {
             _isUndecided = false;
-            Player o2 = GameManager.GetPlayer((PlayerId)(_index + 1));
+            Player player = GameManager.GetPlayer((PlayerId)(_index + 1));
             //If can't Build
-            int DecideObject4 = -1;
-            int l_numFactories = o2.Factories.Count;
-            bool cannotBuild = false;
+            int roll = -1;
+            int l_numFactories = player.Factories.Count;
+            bool shouldBuild = false;
 
             // With no factories there is nothing to upgrade, so building is forced.
-            if (l_numFactories == 0 && !o2.IsFactoryLimit)
+            if (l_numFactories == 0 && !player.IsFactoryLimit)
             {
-                cannotBuild = true;
+                shouldBuild = true;
             }
             else
             {
-                bool maxLevel = false;
-                // The flag named maxLevel is set when at least one factory is still below level 5.
+                bool canUpgrade = false;
                 for (int j = 0; j < l_numFactories; j++)
                 {
-                    if (((Factory)o2.Factories[j]).Level < 5)
+                    if (((Factory)player.Factories[j]).Level < 5)
                     {
-                        maxLevel = true;
+                        canUpgrade = true;
                         break;
                     }
                 }
-                if (!maxLevel)
+                if (!canUpgrade)
                 {
-                    cannotBuild = true;
+                    shouldBuild = true;
                 }
                 // Values 5 to 9, half the draws, push the choice toward building.
-                DecideObject4 = _rand.Next(0, 10);
-                if (DecideObject4 > 4)
+                roll = _rand.Next(0, 10);
+                if (roll > 4)
                 {
-                    cannotBuild = true;
+                    shouldBuild = true;
                 }
             }
 
             //Decide whether to build or upgrade.
-            List<CollisionObject> l_upgradable = o2.Factories.FindAll(f => ((Factory)f).Level < 5);
-            if (cannotBuild && !o2.IsFactoryLimit)
+            List<CollisionObject> l_upgradable = player.Factories.FindAll(f => ((Factory)f).Level < 5);
+            if (shouldBuild && !player.IsFactoryLimit)
             {
-                DecideObject4 = _rand.Next(0, 10);
-                if (DecideObject4 < 5)
+                roll = _rand.Next(0, 10);
+                if (roll < 5)
                 {
                     SetToIcon(UIManager.sideBars[_index].MouseFac);
                     _targetMoney = GameDataLib.GameData.GetInstance().MouseFactoryCost;
@@ -107,9 +106,9 @@ namespace FarmFury
             }
             // Goes to collect money until the target cost is covered, or at the cap when nothing is
             // left to upgrade, then decides again next tick.
-            if (o2.Money < _targetMoney || (o2.IsFactoryLimit && l_upgradable.Count == 0))
+            if (player.Money < _targetMoney || (player.IsFactoryLimit && l_upgradable.Count == 0))
             {
-                SwitchToHoover(o2);
+                SwitchToHoover(player);
                 _isUndecided = true;
             }
 

@@ -45,45 +45,45 @@ namespace FarmFury
         #region Methods
         public override void DecideNextAction()
         {
-            Player o2 = GameManager.GetPlayer((PlayerId)(_index + 1));
+            Player player = GameManager.GetPlayer((PlayerId)(_index + 1));
             _isUndecided = false;
             // No building at the cap, so a focused factory at level 5 makes way for another.
             if (_targetFactory == null || _targetFactory.IsDead == true
-                || o2.Factories.Count == 0 || (_targetFactory.Level == 5 && o2.IsFactoryLimit))
+                || player.Factories.Count == 0 || (_targetFactory.Level == 5 && player.IsFactoryLimit))
             {
                 //Find a factory to build from.
                 _targetFactory = null;
-                bool canBuild1 = true;
+                bool shouldBuild = true;
                 // The last living factory below level 5 becomes the target.
-                for(int i = 0; i < o2.Factories.Count; i++)
+                for(int i = 0; i < player.Factories.Count; i++)
                 {
-                    if (((Factory)o2.Factories[i]).Level < 5
-                        && !o2.Factories[i].IsDead)
+                    if (((Factory)player.Factories[i]).Level < 5
+                        && !player.Factories[i].IsDead)
                     {
-                        canBuild1 = false;
-                        _targetFactory = (Factory)o2.Factories[i];
+                        shouldBuild = false;
+                        _targetFactory = (Factory)player.Factories[i];
                     }
                 }
                 
-                if (canBuild1)
+                if (shouldBuild)
                 {
                     SetToIcon(UIManager.sideBars[_index].MouseFac);
-                    if (o2.Money < GameData.GetInstance().MouseFactoryCost || o2.IsFactoryLimit)
+                    if (player.Money < GameData.GetInstance().MouseFactoryCost || player.IsFactoryLimit)
                     {
                         _isUndecided = true;
-                        SwitchToHoover(o2);
+                        SwitchToHoover(player);
                     }
                 }
                 else
                 {
-                    if (_targetFactory.UpgradeCost <= o2.Money)
+                    if (_targetFactory.UpgradeCost <= player.Money)
                     {
                         SetToIcon(UIManager.sideBars[_index].Upgrade);
                     }
                     else
                     {
                         _isUndecided = true;
-                        SwitchToHoover(o2);
+                        SwitchToHoover(player);
                     }
                 }
             }
@@ -91,28 +91,28 @@ namespace FarmFury
             {
                 if (_targetFactory.Level == 5)
                 {
-                    if (GameData.GetInstance().MouseFactoryCost <= o2.Money)
+                    if (GameData.GetInstance().MouseFactoryCost <= player.Money)
                     {
                         SetToIcon(UIManager.sideBars[_index].MouseFac);
                     }
                     else
                     {
                         _isUndecided = true;
-                        SwitchToHoover(o2);
+                        SwitchToHoover(player);
                     }
 
                 }
                 else
                 {
                     SetToIcon(UIManager.sideBars[_index].Upgrade);
-                    if (_targetFactory.UpgradeCost <= o2.Money)
+                    if (_targetFactory.UpgradeCost <= player.Money)
                     {
                         SetToIcon(UIManager.sideBars[_index].Upgrade);
                     }
                     else
                     {
                         _isUndecided = true;
-                        SwitchToHoover(o2);
+                        SwitchToHoover(player);
                     }
                 }
             }
@@ -123,9 +123,9 @@ namespace FarmFury
         {
             if (isBuild)
             {
-                List<CollisionObject> factoryCopy = GameManager.GetPlayer((PlayerId)(_index + 1)).Factories;
+                List<CollisionObject> factories = GameManager.GetPlayer((PlayerId)(_index + 1)).Factories;
                 // Assumes the factory just built is the last one in the owner's list.
-                _targetFactory = (Factory)factoryCopy[factoryCopy.Count - 1];
+                _targetFactory = (Factory)factories[factories.Count - 1];
             }
         }
 

@@ -278,8 +278,8 @@ namespace FarmFury
             // data.
             if (owner.Money >= 500 && !owner.IsFactoryLimit)
             {
-                int DecideObject4 = _rand.Next(0, 2);
-                if (DecideObject4 == 1)
+                int roll = _rand.Next(0, 2);
+                if (roll == 1)
                 {
                     SetToIcon(UIManager.sideBars[_index].MouseFac);
                 }

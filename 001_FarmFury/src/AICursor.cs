@@ -362,7 +362,7 @@ namespace FarmFury
         /// </summary>
         protected void RestrictToScreen()
         {
-            int spriteWidth = TextureManager.GameTextures.Hoover.Width / 2;
+            int halfSpriteWidth = TextureManager.GameTextures.Hoover.Width / 2;
             if (_owner.Owner == 1)
             {
                 float right = 640.0f;
@@ -370,7 +370,7 @@ namespace FarmFury
                 {
                     _targetPos.X = right;
                 }
-                int left = GameManager.GameBounds.X + TextureManager.UITexture.SideBar.Width + spriteWidth;
+                int left = GameManager.GameBounds.X + TextureManager.UITexture.SideBar.Width + halfSpriteWidth;
                 if (_targetPos.X < left)
                 {
                     _targetPos.X = left;
@@ -379,7 +379,7 @@ namespace FarmFury
 
             if (_owner.Owner == 2)
             {
-                float right = GameManager.GameBounds.Right - TextureManager.UITexture.SideBar.Width - spriteWidth;
+                float right = GameManager.GameBounds.Right - TextureManager.UITexture.SideBar.Width - halfSpriteWidth;
                 if (_targetPos.X > right)
                 {
                     _targetPos.X = right;
@@ -391,15 +391,15 @@ namespace FarmFury
                 }
             }
 
-            int top = GameManager.GameBounds.Y + TextureManager.UITexture.Bar.Height + spriteWidth;
+            int top = GameManager.GameBounds.Y + TextureManager.UITexture.Bar.Height + halfSpriteWidth;
             if (_targetPos.Y < top)
             {
                 _targetPos.Y = top;
             }
 
-            if (_targetPos.Y > GameManager.GameBounds.Bottom - spriteWidth)
+            if (_targetPos.Y > GameManager.GameBounds.Bottom - halfSpriteWidth)
             {
-                _targetPos.Y = GameManager.GameBounds.Bottom - spriteWidth;
+                _targetPos.Y = GameManager.GameBounds.Bottom - halfSpriteWidth;
             }
         }
     }

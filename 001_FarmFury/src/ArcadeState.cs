@@ -88,12 +88,12 @@ namespace FarmFury
             // The level only advances on start scripts. For example, level 2 plays
             // Character1/Character1_3_start and then Character1/Character1_3_end for the first
             // character.
-            string filePrefix = _END;
+            string fileSuffix = _END;
             m_reader = new ScriptReader();
 
             if (m_isStart)
             {
-                filePrefix = _START;
+                fileSuffix = _START;
                 ++CurrentLevel;
             }
 
@@ -103,7 +103,7 @@ namespace FarmFury
 
             // CharacterType values are 0-based while content folders are 1-based.
             string name = "Character" + ((int)MainCharacter + 1);
-            m_reader.Load(Content, name + "/" + name + "_" + CurrentLevel + "_" + filePrefix);
+            m_reader.Load(Content, name + "/" + name + "_" + CurrentLevel + "_" + fileSuffix);
 
             // Reads commands up to the first message so text is ready as the fade in starts.
             ReadScript();

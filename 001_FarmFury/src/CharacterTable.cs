@@ -280,13 +280,13 @@ namespace FarmFury
             // Picked portraits are 200 pixels square at fixed screen spots, player 1 left and
             // player 2 right. Gold marks a confirmed pick.
             int selectedCharacterWidth = 200;
-            Color tempColor = m_normalColor;
+            Color portraitColor = m_normalColor;
             if (m_player2Cursor != null)
             {
                 m_player2Cursor.Draw(sp);
 
                 if (m_player2Cursor.HasSelected)
-                    tempColor = m_selectedColour;
+                    portraitColor = m_selectedColour;
 
                 if (GameManager.GameMode == GameMode.Two && !m_player2Cursor.IsActive)
                 {
@@ -297,18 +297,18 @@ namespace FarmFury
                 {
                     // m_icons must hold at least rows times columns textures, indexed row-major.
                     // After ClearIcons the arrays are null and Draw throws.
-                    sp.Draw(m_icons[m_player2Cursor.Column + m_player2Cursor.Row * m_numColumns], new Rectangle(950, 500, selectedCharacterWidth, selectedCharacterWidth), tempColor);
+                    sp.Draw(m_icons[m_player2Cursor.Column + m_player2Cursor.Row * m_numColumns], new Rectangle(950, 500, selectedCharacterWidth, selectedCharacterWidth), portraitColor);
                 }
                 
             }
 
             if (m_player1Cursor.HasSelected)
-                tempColor = m_selectedColour;
+                portraitColor = m_selectedColour;
 
             else
-                tempColor = m_normalColor;
+                portraitColor = m_normalColor;
 
-            sp.Draw(m_icons[m_player1Cursor.Column + m_player1Cursor.Row * m_numColumns], new Rectangle(150, 500, selectedCharacterWidth, selectedCharacterWidth), tempColor);
+            sp.Draw(m_icons[m_player1Cursor.Column + m_player1Cursor.Row * m_numColumns], new Rectangle(150, 500, selectedCharacterWidth, selectedCharacterWidth), portraitColor);
 
             #endregion
         }

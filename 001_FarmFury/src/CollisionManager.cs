@@ -352,15 +352,15 @@ namespace FarmFury
                 }
             }
 
-            bool RC = false;
+            bool collided = false;
             float distSq = Vector2.DistanceSquared(obj1.Position, obj2.Position);
 
             if (distSq < (obj1.Radius + obj2.Radius) * (obj1.Radius + obj2.Radius))
 			{
-                RC = true;
+                collided = true;
             }
 
-            return RC;
+            return collided;
         }
 
         /// <summary>

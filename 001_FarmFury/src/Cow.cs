@@ -53,15 +53,15 @@ namespace FarmFury
         public override void SetStats()
         {
             // Level must be 1 or more for this to be a valid index.
-            int t = Level - 1;
-            float multiplyer = GameData.GetInstance().CowLevelMultiplyer[t];
+            int index = Level - 1;
+            float multiplyer = GameData.GetInstance().CowLevelMultiplyer[index];
             Colour = Color.White;
             Strength = GameData.GetInstance().CowAttack * multiplyer;
             Shield = GameData.GetInstance().CowDefence * multiplyer;
             Speed = GameData.GetInstance().CowSpeed * multiplyer;
             SpeedLimit = GameData.GetInstance().CowSpeedMax * multiplyer;
             Health = GameData.GetInstance().CowLife * multiplyer;
-            ExplodeDmg = GameData.GetInstance().CowExplodeDamage[t];
+            ExplodeDmg = GameData.GetInstance().CowExplodeDamage[index];
             DefaultHealth = Health;
             if (Owner == 2)
             {

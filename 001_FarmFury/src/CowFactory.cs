@@ -38,8 +38,8 @@ namespace FarmFury
             Shield = GameData.GetInstance().CowFactoryDefence;
             DefaultHealth = GameData.GetInstance().CowFactoryLife;
             // The health bar sits 15 pixels above the top-left of the texture.
-            Vector2 pos2 = new Vector2(Position.X - tex.Width * 0.5f, Position.Y - tex.Height * 0.5f - 15);
-            healthB = new HealthBar(pos2, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);//UI DEPENDINCA
+            Vector2 healthBarPos = new Vector2(Position.X - tex.Width * 0.5f, Position.Y - tex.Height * 0.5f - 15);
+            healthB = new HealthBar(healthBarPos, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);//UI DEPENDINCA
            
         }
 
@@ -53,34 +53,34 @@ namespace FarmFury
             IsCreating = true;
             Shield = GameData.GetInstance().CowFactoryDefence;
             DefaultHealth = GameData.GetInstance().CowFactoryLife;
-            Vector2 pos2 = new Vector2(Position.X - tex.Width * 0.5f, Position.Y - tex.Height * 0.5f - 15);
-            healthB = new HealthBar(pos2, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);//UI DEPENDINCA
+            Vector2 healthBarPos = new Vector2(Position.X - tex.Width * 0.5f, Position.Y - tex.Height * 0.5f - 15);
+            healthB = new HealthBar(healthBarPos, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);//UI DEPENDINCA
         }
 
         public override void SpawnUnit()
         {
-            Texture2D t = TextureManager.GameTextures.Animals;
+            Texture2D tex = TextureManager.GameTextures.Animals;
             Vector2 p = Position;
-            int i = 0;
+            int yframe = 0;
             if (Owner == (int)PlayerId.PlayerOne)//spawn point
             {
                 // The spawn point is beside the factory on the side facing the enemy, using the
                 // level-1 texture width for every level.
                 p.X += TextureManager.GameTextures.CowFactories[0].Width + 1;
-                i = 0;
+                yframe = 0;
             }
             else if( Owner == (int)PlayerId.PlayerTwo)//spawn point
             {
                 p.X -= TextureManager.GameTextures.CowFactories[0].Width - 1;
-                i = 0;
+                yframe = 0;
             }
             // The collision radius stays at 30 until level 3. For example, level 3 gives 30 × 1.25
             // = 37.5, and level 5 gives 75.
-            float rad = 30 * Math.Max(1.0f,((0.50f + 0.125f) * (Level - 1)));
+            float radius = 30 * Math.Max(1.0f,((0.50f + 0.125f) * (Level - 1)));
             // Reuses a pooled unit, so Setup must fully reset it.
             Unit unit = GameManager.GetPlayer((PlayerId)Owner).GetUnitToSpawn();
-            unit.Setup(Owner, t, p, (UnitScale - 0.5f), rad, GameData.GetInstance().UnitSearchRadius, Level,
-                new Point(100, 100), new Point(2, 1), i, Identity.Cow); 
+            unit.Setup(Owner, tex, p, (UnitScale - 0.5f), radius, GameData.GetInstance().UnitSearchRadius, Level,
+                new Point(100, 100), new Point(2, 1), yframe, Identity.Cow); 
             // The search grid index is set before registering with the collision manager and the
             // per-player list that Search reads from.
             unit.SearchIndex = GameManager.Search.SubmitToGrid(unit);
@@ -102,22 +102,22 @@ namespace FarmFury
         /// </summary>
         protected override void SetColour()
         {
-            int t = Level - 1;
+            int index = Level - 1;
             if (Owner == (int)PlayerId.PlayerOne)
             {
-                m_texture = TextureManager.GameTextures.CowFactories[t];
+                m_texture = TextureManager.GameTextures.CowFactories[index];
             }
             else if (Owner == (int)PlayerId.PlayerTwo)
             {
-                m_texture = TextureManager.GameTextures.CowFactoriesFlip[t];
+                m_texture = TextureManager.GameTextures.CowFactoriesFlip[index];
             }
         }
 
         public override void SetCosts()
         {
-            int t = Level - 1;
-            RepareCost = GameData.GetInstance().CowSpecialCost[t];
-            SpawnTime = GameData.GetInstance().CowSpawnTime[t];
+            int index = Level - 1;
+            RepareCost = GameData.GetInstance().CowSpecialCost[index];
+            SpawnTime = GameData.GetInstance().CowSpawnTime[index];
             // Past the end of the upgrade cost table, the last entry is reused.
             if (Level >= GameData.GetInstance().CowUpCost.Length)
             {
@@ -125,7 +125,7 @@ namespace FarmFury
             }
             else
             {
-                UpgradeCost = GameData.GetInstance().CowUpCost[t];
+                UpgradeCost = GameData.GetInstance().CowUpCost[index];
             }
         }
     }

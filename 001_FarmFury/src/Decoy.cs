@@ -22,8 +22,8 @@ namespace FarmFury
             DefaultHealth = gd.DecoyLife;
             identity = Identity.Decoy;
             IsCreating = true;
-            Vector2 pos2 = new Vector2(Position.X - tex.Width * 0.5f, Position.Y - tex.Height * 0.5f - 15);
-            healthB = new HealthBar(pos2, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);//UI DEPENDINCA
+            Vector2 healthBarPos = new Vector2(Position.X - tex.Width * 0.5f, Position.Y - tex.Height * 0.5f - 15);
+            healthB = new HealthBar(healthBarPos, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);//UI DEPENDINCA
             // Only the decoy submits its health bar to the UI manager. It is also drawn by
             // Factory.Draw.
             UIManager.Submit(healthB);

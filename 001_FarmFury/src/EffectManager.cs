@@ -160,14 +160,14 @@ namespace FarmFury
 				effects[i].Draw();
 			}
 			count = pEffects.Count;
-			for (int x = 0; x < count; ++x)
+			for (int i = 0; i < count; ++i)
 			{
-				pEffects[x].Draw();
+				pEffects[i].Draw();
 			}
 			count = tEffects.Count;
-			for (int g = 0; g < count; ++g)
+			for (int i = 0; i < count; ++i)
 			{
-				tEffects[g].Draw();
+				tEffects[i].Draw();
 			}
 		}
 
@@ -191,35 +191,35 @@ namespace FarmFury
 			// Count is taken after pruning, so effects created during these updates wait for the
 			// next frame.
 			int count = effects.Count;
-			for (int x = 0; x < count; ++x)
+			for (int i = 0; i < count; ++i)
 			{
-				effects[x].Update(time);
+				effects[i].Update(time);
 			}
-			for (int qq = 0; qq < pEffects.Count; ++qq)
+			for (int i = 0; i < pEffects.Count; ++i)
 			{
-				if (pEffects[qq].toDestroy == true)
+				if (pEffects[i].toDestroy == true)
 				{
-					pEffects.RemoveAt(qq);
-					--qq;
+					pEffects.RemoveAt(i);
+					--i;
 				}
 			}
 			count = pEffects.Count;
-			for (int xy = 0; xy < count; ++xy)
+			for (int i = 0; i < count; ++i)
 			{
-				pEffects[xy].Update(time);
+				pEffects[i].Update(time);
 			}
-			for (int gu = 0; gu < tEffects.Count; ++gu)
+			for (int i = 0; i < tEffects.Count; ++i)
 			{
-				if (tEffects[gu].toDestroy == true)
+				if (tEffects[i].toDestroy == true)
 				{
-					tEffects.RemoveAt(gu);
-					--gu;
+					tEffects.RemoveAt(i);
+					--i;
 				}
 			}
 			count = tEffects.Count;
-			for (int uo = 0; uo < count; ++uo)
+			for (int i = 0; i < count; ++i)
 			{
-				tEffects[uo].Update(time);
+				tEffects[i].Update(time);
 			}
 		}
 	}

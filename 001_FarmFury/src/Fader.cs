@@ -25,8 +25,8 @@ namespace FarmFury
 			// Durations are in seconds. Update's delta must use the same unit.
 			m_fadeDuration = 0.3f;
 			m_pixel = null;
-			m_screenWidth = 1280;
-			m_screenHeight = 720;
+			m_screenWidth = Game1.ScreenX;
+			m_screenHeight = Game1.ScreenY;
 			// By default the fade goes from transparent to opaque black.
 			m_startFadeColour = new Color(0, 0, 0, 0);
 			m_endFadeColour = new Color(0f, 0f, 0f, 1f);
@@ -121,9 +121,9 @@ namespace FarmFury
 
 			// Progress is clamped at 1. For example, a timer of 0.15 with a duration of 0.3 gives
 			// 0.5, halfway between the colours.
-			float timer = (float)Math.Min(m_timer / m_fadeDuration, 1);
+			float progress = Math.Min(m_timer / m_fadeDuration, 1);
 
-			Vector4 v = Vector4.Lerp(v0, v1, timer);
+			Vector4 v = Vector4.Lerp(v0, v1, progress);
 
 			// All four channels are interpolated, alpha included.
 			Color lerp = new Color(v);

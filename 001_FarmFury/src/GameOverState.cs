@@ -38,20 +38,20 @@ namespace FarmFury
         //Initialiszes the Game Over state
         public override void Initialize()
         {
-            int screenWidth = 640;
-            int screenHeight = 360;
+            int centerX = 640;
+            int centerY = 360;
 
             opening = false;
             // The box starts at 1x1. Draw uses the texture centre as origin, so X and Y are the
             // box centre (640, 380) and it grows evenly around that point.
-            goRect = new Rectangle(screenWidth, screenHeight + 20, 1, 1);
+            goRect = new Rectangle(centerX, centerY + 20, 1, 1);
 
             endTimer = 0.0f;
             // The box only starts opening after 3.1 seconds, which outlasts the 1.5 passed to the
             // shake set up below.
             endTime = 3.1f;
 
-            Vector2 location = new Vector2(screenWidth, screenHeight);
+            Vector2 location = new Vector2(centerX, centerY);
             // The blast is set up here, so Initialize must run again before each entry or the
             // shake and timer will not restart.
             ShakeManager.SetupBlast(1.5f, location);

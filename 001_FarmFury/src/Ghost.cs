@@ -422,11 +422,11 @@ namespace FarmFury
         /// Returns the passed-in flag when the ability is not ready; otherwise true for every
         /// character type, even where nothing got placed because of overlap.
         /// </summary>
-        private bool UseSpecial(ref CollisionObject deployed, bool retTrue)
+        private bool UseSpecial(ref CollisionObject deployed, bool result)
         {
             Player p = GameManager.GetPlayer((PlayerId)Owner);
             if (!p.Ability.IsUseable())
-                return retTrue;
+                return result;
 
             if (p.CharacterType == CharacterType.Main)
             {
@@ -438,7 +438,7 @@ namespace FarmFury
                 GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork, 150, EffectManager.GoodExplosionColor, parent.Position, 
                     100.0f, 2.0f, 0, MathHelper.TwoPi, 2);
                 p.Ability.UseAbility();
-                retTrue = true;
+                result = true;
             }
             else if (p.CharacterType == CharacterType.Decoy)
             {

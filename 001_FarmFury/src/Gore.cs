@@ -131,17 +131,17 @@ namespace FarmFury
         /// </summary>
         private void ScreenBounce()
         {
-            int l = GameManager.GameBounds.X + TextureManager.UITexture.SideBar.Width;
-            if (Position.X < l)
+            int left = GameManager.GameBounds.X + TextureManager.UITexture.SideBar.Width;
+            if (Position.X < left)
             {
-                Position.X = l;
+                Position.X = left;
                 Velocity.X *= -1;
             }
 
-            int r = GameManager.GameBounds.Right - TextureManager.UITexture.SideBar.Width;
-            if (Position.X > r)
+            int right = GameManager.GameBounds.Right - TextureManager.UITexture.SideBar.Width;
+            if (Position.X > right)
             {
-                Position.X = r;
+                Position.X = right;
                 Velocity.X *= -1;
             }
 
@@ -151,10 +151,10 @@ namespace FarmFury
                 Velocity.Y *= -1;
             }
 
-            int t = GameManager.GameBounds.Y + TextureManager.UITexture.Bar.Height;
-            if (Position.Y < t)
+            int top = GameManager.GameBounds.Y + TextureManager.UITexture.Bar.Height;
+            if (Position.Y < top)
             {
-                Position.Y = t;
+                Position.Y = top;
                 Velocity.Y *= -1;
             }
         }

@@ -112,34 +112,34 @@ namespace FarmFury
         /// </summary>
         protected override void RestrictToScreen()
         {
-            float xMax;
+            float outerEdge;
 
             if (Owner == 1)
             {
                 if (Position.X > 640)
                     Position.X = 640;
 
-                xMax = GameManager.GameBounds.X;
+                outerEdge = GameManager.GameBounds.X;
 
                 if (!Player.IS_CHANGE_AUTO)
                 {
-                    xMax += TextureManager.UITexture.SideBar.Width;
+                    outerEdge += TextureManager.UITexture.SideBar.Width;
                 }
 
-                if (Position.X < xMax)
-                    Position.X = xMax;
+                if (Position.X < outerEdge)
+                    Position.X = outerEdge;
             }
             if (Owner == 2)
             {
-                xMax = GameManager.GameBounds.Right;
+                outerEdge = GameManager.GameBounds.Right;
 
                 if (!Player.IS_CHANGE_AUTO)
                 {
-                    xMax -= TextureManager.UITexture.SideBar.Width;
+                    outerEdge -= TextureManager.UITexture.SideBar.Width;
                 }
 
-                if (Position.X > xMax)
-                    Position.X = xMax;
+                if (Position.X > outerEdge)
+                    Position.X = outerEdge;
 
                 if (Position.X < 640)
                     Position.X = 640;
@@ -147,12 +147,12 @@ namespace FarmFury
 
             // Uses the origin as a half height so the sprite stays below the top bar and above the
             // bottom edge.
-            int y = (int)Origin.Y;
-            int yMin = GameManager.GameBounds.Y + TextureManager.UITexture.Bar.Height + y;
+            int halfHeight = (int)Origin.Y;
+            int yMin = GameManager.GameBounds.Y + TextureManager.UITexture.Bar.Height + halfHeight;
             if (Position.Y < yMin)
                 Position.Y = yMin;
-            if (Position.Y > GameManager.GameBounds.Bottom - y)
-                Position.Y = GameManager.GameBounds.Bottom - y;
+            if (Position.Y > GameManager.GameBounds.Bottom - halfHeight)
+                Position.Y = GameManager.GameBounds.Bottom - halfHeight;
         }
 
         /// <summary>

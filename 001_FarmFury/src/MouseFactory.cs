@@ -44,8 +44,8 @@ namespace FarmFury
             Shield = GameData.GetInstance().MouseFactoryDefence;
             DefaultHealth = GameData.GetInstance().MouseFactoryLife;
 
-            Vector2 pos2 = new Vector2(Position.X - (tex.Width * 0.5f), Position.Y - (tex.Height * 0.5f) - 15);
-            healthB = new HealthBar(pos2, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);
+            Vector2 healthBarPos = new Vector2(Position.X - (tex.Width * 0.5f), Position.Y - (tex.Height * 0.5f) - 15);
+            healthB = new HealthBar(healthBarPos, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);
         }
         public MouseFactory(int owner, Texture2D tex, Vector2 pos, float scale, float radius)
             : base(owner, tex, pos, scale, radius)
@@ -58,8 +58,8 @@ namespace FarmFury
             Shield = GameData.GetInstance().MouseFactoryDefence;
             DefaultHealth = GameData.GetInstance().MouseFactoryLife;
 
-            Vector2 pos2 = new Vector2(Position.X - (tex.Width * 0.5f), Position.Y - (tex.Height * 0.5f) - 15);
-            healthB = new HealthBar(pos2, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);
+            Vector2 healthBarPos = new Vector2(Position.X - (tex.Width * 0.5f), Position.Y - (tex.Height * 0.5f) - 15);
+            healthB = new HealthBar(healthBarPos, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);
         }
 
         public override void SpawnUnit()

@@ -33,8 +33,8 @@ namespace FarmFury
        private XnMenu m_toMenu;
 
        //bg
-       private Texture2D m_back;
-       private Texture2D m_tex;
+       private Texture2D m_pixel;
+       private Texture2D m_background;
        private SpriteFont m_font;
        private SpriteFont m_titleFont;
 
@@ -112,8 +112,8 @@ namespace FarmFury
            //texture
            m_font = TextureManager.UITexture.FontArial;
            m_titleFont = TextureManager.UITexture.FontMainMenu;
-           m_back = TextureManager.Pixel;
-           m_tex = TextureManager.UITexture.PauseBackground;
+           m_pixel = TextureManager.Pixel;
+           m_background = TextureManager.UITexture.PauseBackground;
 
            //variables to check
            m_timer = 0f;
@@ -139,10 +139,10 @@ namespace FarmFury
        public override void OnExit(GameStates nextState)
        {
            //we dont need texture anymore
-           m_back = null;
+           m_pixel = null;
            m_font = null;
            m_titleFont = null;
-           m_tex = null;
+           m_background = null;
            m_font = null;
 
            // Without this, controllers would pile up across pauses, because OnEnter adds
@@ -316,15 +316,15 @@ namespace FarmFury
                                           GraphicsDevice.Viewport.Height);
             
             m_spriteBatch.Begin();
-            m_spriteBatch.Draw(m_back, rec, new Color(0,0,0,m_alpha));
+            m_spriteBatch.Draw(m_pixel, rec, new Color(0,0,0,m_alpha));
      
             //fix the x and y
             int x = Game1.ScreenBounds.Width/2 ;
             int y = Game1.ScreenBounds.Height/2 ;
             //draw
            
-             m_spriteBatch.Draw(m_tex,new Vector2(x,y), null,new Color(255, 255, 255, m_alpha), 
-                             0f,new Vector2(m_tex.Width/2,m_tex.Height/2 )
+             m_spriteBatch.Draw(m_background,new Vector2(x,y), null,new Color(255, 255, 255, m_alpha), 
+                             0f,new Vector2(m_background.Width/2,m_background.Height/2 )
                              , 1f, SpriteEffects.None, 0);
 
             // The title and menu text appear only after the fade-in is over.

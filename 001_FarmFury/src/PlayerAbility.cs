@@ -119,10 +119,9 @@ namespace FarmFury
         {
             m_owner = owner;
             CharacterType type = owner.CharacterType;
-            AbilityCostType c = costType;
 
             // generate an ability cost of that descrption for the owner
-            switch (c)
+            switch (costType)
             {
                 case AbilityCostType.Money:
                     {
@@ -139,10 +138,10 @@ namespace FarmFury
                     }
                 case AbilityCostType.Time:
                     {
-                        float quantity = GetSpecialTime(type);
+                        float rechargeTime = GetSpecialTime(type);
                         // The recharge bar is scaled to the width of the factory button, so the
                         // full bar matches that button.
-                        m_abilityCost = new AbilityCostTime(owner, quantity, TextureManager.UITexture.HealthBar, TextureManager.UITexture.Button_MouseFactory.Width);
+                        m_abilityCost = new AbilityCostTime(owner, rechargeTime, TextureManager.UITexture.HealthBar, TextureManager.UITexture.Button_MouseFactory.Width);
                         break;
                     }
             }

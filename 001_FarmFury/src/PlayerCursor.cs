@@ -161,11 +161,11 @@ namespace FarmFury
                     // The scale turns the radius in pixels into texture scale. For example, a
                     // 128-pixel-wide circle has a half-width of 64, so a radius of 96 gives a
                     // scale of 1.5.
-                    float textureWidth = TextureManager.UITexture.Circle.Width / 2;
-                    float testScale = SearchGrid._EXPLOSION_RADUIS / textureWidth;
-                    Vector2 circleOrigin = new Vector2(textureWidth, textureWidth);
-                    Color alpha = new Color(220, 20, 60, 25);
-                    sp.Draw(TextureManager.UITexture.Circle, Position, null, alpha, 0.0f, circleOrigin, testScale, SpriteEffects.None, 1);
+                    float circleHalfWidth = TextureManager.UITexture.Circle.Width / 2;
+                    float circleScale = SearchGrid._EXPLOSION_RADUIS / circleHalfWidth;
+                    Vector2 circleOrigin = new Vector2(circleHalfWidth, circleHalfWidth);
+                    Color circleColour = new Color(220, 20, 60, 25);
+                    sp.Draw(TextureManager.UITexture.Circle, Position, null, circleColour, 0.0f, circleOrigin, circleScale, SpriteEffects.None, 1);
                 }
                 else
                 {

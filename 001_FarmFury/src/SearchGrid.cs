@@ -213,22 +213,22 @@ namespace FarmFury
                 // Seeding with the squared decoy radius means only decoys strictly inside that
                 // radius count. If none is close enough, the search falls back to units.
                 curDist = _DECOY_RADIUS_SQ;
-                bool b = false;
-                int d = decoys.Count;
-                for (int i = 0; i < d; i++)
+                bool foundDecoy = false;
+                int decoyCount = decoys.Count;
+                for (int i = 0; i < decoyCount; i++)
                 {
                     float dist = Vector2.DistanceSquared(pos, decoys[i].Position);
                     if (dist < curDist || curDist == -1)
                     {
                         curDist = dist;
                         nearest = decoys[i].Position;
-                        b = true;
+                        foundDecoy = true;
                     }
                 }
                 // A target exactly on pos would give a zero direction, so it is nudged 1 unit
                 // along X.
                 if (nearest == pos) nearest.X += 1;
-                if (b) return nearest;
+                if (foundDecoy) return nearest;
                 else curDist = -1;
             }
 

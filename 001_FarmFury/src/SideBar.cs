@@ -37,22 +37,22 @@ namespace FarmFury
         {
             // Row spacing is a fifth of the bounds height plus a fifth of the bar height; the four
             // buttons take rows 1 to 4.
-            float height = GameManager.GameBounds.Height / 5 + TextureManager.UITexture.Bar.Height / 5;
+            float rowSpacing = GameManager.GameBounds.Height / 5 + TextureManager.UITexture.Bar.Height / 5;
             float x = Position.X;
             if (Owner == 1)
                 x += 10f;
             else
                 x += 10f;
-            CowFac = new Button(new Vector2(x, height * 1.0f),
+            CowFac = new Button(new Vector2(x, rowSpacing * 1.0f),
                 TextureManager.UITexture.Button_CowFactory, Owner, ButtonType.CowFactory);
-            MouseFac = new Button(new Vector2(x, height * 2.0f),
+            MouseFac = new Button(new Vector2(x, rowSpacing * 2.0f),
                 TextureManager.UITexture.Button_MouseFactory, Owner, ButtonType.MouseFactory);
-            Upgrade = new Button(new Vector2(x, height * 3.0f),
+            Upgrade = new Button(new Vector2(x, rowSpacing * 3.0f),
                 TextureManager.UITexture.Button_Upgrade, Owner, ButtonType.Upgrade);
 
             // The character list is indexed from zero while owners start at 1.
             Texture2D iconTex = TextureManager.GetSpecialIcon(GameManager.CharacterTypes[Owner - 1]);
-            Special = new Button(new Vector2(x, height * 4.0f),
+            Special = new Button(new Vector2(x, rowSpacing * 4.0f),
                 iconTex, Owner, ButtonType.Special);
         }
 

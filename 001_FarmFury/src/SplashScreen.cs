@@ -110,10 +110,10 @@ namespace FarmFury
             Begin();
            
             m_spriteBatch.Begin();
-            Vector2 pos = new Vector2(m_logo.Width / 2, m_logo.Height / 2);
-            Vector2 origin = new Vector2(Game1.ScreenBounds.Width / 2, Game1.ScreenBounds.Height / 2);
-            m_spriteBatch.Draw(m_logo, origin, null, 
-                        Color.White, 0f, pos, 1f, SpriteEffects.None, 0f);
+            Vector2 logoCentre = new Vector2(m_logo.Width / 2, m_logo.Height / 2);
+            Vector2 screenCentre = new Vector2(Game1.ScreenBounds.Width / 2, Game1.ScreenBounds.Height / 2);
+            m_spriteBatch.Draw(m_logo, screenCentre, null, 
+                        Color.White, 0f, logoCentre, 1f, SpriteEffects.None, 0f);
 
             // A full-screen pixel tinted with m_Colour lies over the logo and acts as the fade.
             m_spriteBatch.Draw(TextureManager.Pixel, Game1.ScreenBounds, null,m_Colour);

@@ -99,15 +99,15 @@ namespace FarmFury
 
 			// Only single spaces split words. Two spaces in a row produce an empty word, which
 			// adds an extra space.
-			var lines = text.Split(new char[] { ' ' });
+			var words = text.Split(new char[] { ' ' });
 
 			// Usable width. For example, a width of 400 with an X offset of 20 leaves 375 pixels.
 			int size = m_bounds.Width - m_textOffset.X - _TEXT_END_OFFSET;
 
-			foreach (string str in lines)
+			foreach (string word in words)
 			{
 				//measure length of text
-				float numPx = font.MeasureString(wrapped + str).Length();
+				float numPx = font.MeasureString(wrapped + word).Length();
 
 				// If the first word is already too wide, a blank line comes first. A word wider
 				// than the box still ends up alone on an overflowing line.
@@ -119,7 +119,7 @@ namespace FarmFury
 
 				// Every word keeps a trailing space, so the measured width includes it and the
 				// result ends with a space.
-				wrapped += str + ' ';
+				wrapped += word + ' ';
 			}
 
 			return toReturn + wrapped;

@@ -31,8 +31,8 @@ namespace FarmFury
             // targets.
             identity = Identity.Decoy;
             IsCreating = true;
-            Vector2 pos2 = new Vector2(Position.X - (tex.Width * 0.5f), Position.Y - (tex.Height * 0.5f) - 15);
-            healthB = new HealthBar(pos2, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);
+            Vector2 healthBarPos = new Vector2(Position.X - (tex.Width * 0.5f), Position.Y - (tex.Height * 0.5f) - 15);
+            healthB = new HealthBar(healthBarPos, TextureManager.UITexture.HealthBar, Owner, Health, tex.Width);
             // The health bar is also given to the UI manager here, unlike the other factories.
             UIManager.Submit(healthB);
         }
@@ -40,39 +40,38 @@ namespace FarmFury
         public override void SpawnUnit()
         {
             Texture2D tex = TextureManager.GameTextures.Shuriken;
-            Vector2 spawn = Vector2.Zero;
+            Vector2 target = Vector2.Zero;
             Vector2 dir = Vector2.Zero;
             // The timer is reset even when nothing is thrown, so a tower with no target waits a
             // full spawn period again.
             Timer = 0.0f;
 
-            // Despite the name, this holds the opposing player's pieces.
-            List<CollisionObject> playerOnePieces;
+            List<CollisionObject> enemyPieces;
             if (Owner == 1)
-                playerOnePieces = CollisionManager.GetInstance().PlayerTwo;
+                enemyPieces = CollisionManager.GetInstance().PlayerTwo;
             else
-                playerOnePieces = CollisionManager.GetInstance().PlayerOne;
+                enemyPieces = CollisionManager.GetInstance().PlayerOne;
 
             // With one or no enemy pieces, no star is thrown.
-            if (playerOnePieces.Count <= 1) return;
+            if (enemyPieces.Count <= 1) return;
 
-            spawn = GameManager.Search.Search(SearchIndex, Position, Owner);
+            target = GameManager.Search.Search(SearchIndex, Position, Owner);
             
             // A zero result, or one at the tower itself, means no target; it also avoids
             // normalising a zero vector.
-            if (spawn == Vector2.Zero || spawn == Position) return;
+            if (target == Vector2.Zero || target == Position) return;
 
-            dir = spawn - Position;
+            dir = target - Position;
             dir.Normalize();
             
             // The star spins at 16 radians per second, since Shuriken scales rotation by time.
-            Shuriken shakeShake = new Shuriken(Owner, tex, Position, dir, 16, TextureManager.GetTexRadius(tex, true));
-            GameManager.GetPlayer((PlayerId)Owner).SubmitShuriken(shakeShake);
-            CollisionManager.GetInstance().AddCollider(shakeShake);
+            Shuriken shuriken = new Shuriken(Owner, tex, Position, dir, 16, TextureManager.GetTexRadius(tex, true));
+            GameManager.GetPlayer((PlayerId)Owner).SubmitShuriken(shuriken);
+            CollisionManager.GetInstance().AddCollider(shuriken);
             if (Owner == 1)
-                CollisionManager.GetInstance().PlayerOne.Add(shakeShake);
+                CollisionManager.GetInstance().PlayerOne.Add(shuriken);
             else if (Owner == 2)
-                CollisionManager.GetInstance().PlayerTwo.Add(shakeShake);
+                CollisionManager.GetInstance().PlayerTwo.Add(shuriken);
         }
 
         public override void Draw(SpriteBatch sp)

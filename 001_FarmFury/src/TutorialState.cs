@@ -280,13 +280,13 @@ namespace FarmFury
             }//if
             else if (m_messageIndex == 3)
             {
-                Vector2 cow = UIManager.sideBars[(int)PlayerId.One - 1].MouseFac.Position;
+                Vector2 mouse = UIManager.sideBars[(int)PlayerId.One - 1].MouseFac.Position;
                 m_arrow.Rotation = MathHelper.ToRadians(90);
                 // Uses the cow button's width for the mouse button too, so the arrow sits just
                 // right of that sidebar button.
-                cow.X += TextureManager.UITexture.Button_CowFactory.Width + 55;
-                cow.Y += 20;
-                m_arrow.Position = cow;
+                mouse.X += TextureManager.UITexture.Button_CowFactory.Width + 55;
+                mouse.Y += 20;
+                m_arrow.Position = mouse;
             }//if
             else if (m_messageIndex == 4)
             {
@@ -472,8 +472,8 @@ namespace FarmFury
         //-------------------
         protected void UpdateP2Build(float delta)
         {
-            int playerNum = (int)PlayerId.Two - 1;
-            PlayerCursor cursor = UIManager.Cursors[playerNum];
+            int playerIndex = (int)PlayerId.Two - 1;
+            PlayerCursor cursor = UIManager.Cursors[playerIndex];
 
             //カーソルを目的のボタンまで動かして建てる
             if (m_steps == 0)
@@ -487,15 +487,15 @@ namespace FarmFury
                     m_steps++;
                     // Takes the mouse factory ghost from player two's sidebar button, as if the
                     // button had been pressed.
-                    cursor.SetGhost(UIManager.sideBars[playerNum].MouseFac.SendGhost(cursor));
+                    cursor.SetGhost(UIManager.sideBars[playerIndex].MouseFac.SendGhost(cursor));
 
                     //デプロイする位置を決める
-                    float temp = m_moveStartPos.Y;
+                    float startY = m_moveStartPos.Y;
                     m_moveStartPos = m_moveEndPos;
                     // The deploy spot is 235 to the left of the button, at the height where the
                     // cursor started; for example, a button at (1100, 300) with the cursor
                     // starting at y 400 sends it to (865, 400).
-                    m_moveEndPos = new Vector2(m_moveStartPos.X - 235, temp);
+                    m_moveEndPos = new Vector2(m_moveStartPos.X - 235, startY);
                 }//if
             }//if
             else if (m_steps == 1)
@@ -672,24 +672,24 @@ namespace FarmFury
                 }//if
                 else if (m_messageIndex == 16)
                 {
-                    Vector2 cow = UIManager.sideBars[(int)PlayerId.One - 1].Special.Position;
+                    Vector2 special = UIManager.sideBars[(int)PlayerId.One - 1].Special.Position;
                     m_arrow.Rotation = MathHelper.ToRadians(90);
-                    cow.X += TextureManager.UITexture.Button_CowFactory.Width + 55;
-                    cow.Y += 20;
-                    m_arrow.Position = cow;
+                    special.X += TextureManager.UITexture.Button_CowFactory.Width + 55;
+                    special.Y += 20;
+                    m_arrow.Position = special;
                     m_arrow.IsDraw = true;
                     m_arrow.IsValid = true;
                     m_charaIcon = m_rabbitTexture;
                 }//if
                 else if (m_messageIndex == 17)
                 {
-                    Vector2 cow = UIManager.sideBars[(int)PlayerId.Two - 1].Special.Position;
+                    Vector2 special = UIManager.sideBars[(int)PlayerId.Two - 1].Special.Position;
                     // Player two's sidebar is on the other side, so the arrow turns the other way
                     // and sits to the left of the button.
                     m_arrow.Rotation = MathHelper.ToRadians(270);
-                    cow.X -= TextureManager.UITexture.Button_CowFactory.Width + 5;
-                    cow.Y += 20;
-                    m_arrow.Position = cow;
+                    special.X -= TextureManager.UITexture.Button_CowFactory.Width + 5;
+                    special.Y += 20;
+                    m_arrow.Position = special;
                     m_arrow.IsDraw = true;
                     m_arrow.IsValid = true;
                     m_charaIcon = m_frogTexture;

@@ -371,27 +371,27 @@ namespace FarmFury
             }
             // Level is used as a 0-based index into the per-level tables, so Level must be at
             // least 1 and no greater than the table length.
-            int t = Level - 1;
-            if ((int)this.identity == (int)Identity.Mouse)
+            int index = Level - 1;
+            if (this.identity == Identity.Mouse)
             {
-                float multiplyer = GameData.GetInstance().MouseLevelMultiplyer[t];
+                float multiplyer = GameData.GetInstance().MouseLevelMultiplyer[index];
                 Strength = GameData.GetInstance().MouseAttack * multiplyer;
                 Shield = GameData.GetInstance().MouseDefence * multiplyer;
                 Speed = GameData.GetInstance().MouseSpeed * multiplyer;
                 SpeedLimit = GameData.GetInstance().MouseSpeedMax * multiplyer;
                 Health = GameData.GetInstance().MouseLife * multiplyer;
-                ExplodeDmg = GameData.GetInstance().MouseExplodeDamage[t];
+                ExplodeDmg = GameData.GetInstance().MouseExplodeDamage[index];
                 GoreCount = GameData.GetInstance().MouseGoreCount;
             }
             else
             {
-                float multiplyer = GameData.GetInstance().CowLevelMultiplyer[t];
+                float multiplyer = GameData.GetInstance().CowLevelMultiplyer[index];
                 Strength = GameData.GetInstance().CowAttack * multiplyer;
                 Shield = GameData.GetInstance().CowDefence * multiplyer;
                 Speed = GameData.GetInstance().CowSpeed * multiplyer;
                 SpeedLimit = GameData.GetInstance().CowSpeedMax * multiplyer;
                 Health = GameData.GetInstance().CowLife * multiplyer;
-                ExplodeDmg = GameData.GetInstance().CowExplodeDamage[t];
+                ExplodeDmg = GameData.GetInstance().CowExplodeDamage[index];
                 GoreCount = GameData.GetInstance().CowGoreCount;
             }
             // The new maximum, which heals restore.
@@ -470,9 +470,9 @@ namespace FarmFury
                 return;
             }
             float distance = Vector2.Distance(Position, obj.Position);
-            Vector2 pain = new Vector2(Position.X - obj.Position.X, Position.Y - obj.Position.Y);
+            Vector2 push = new Vector2(Position.X - obj.Position.X, Position.Y - obj.Position.Y);
             // Midpoint between the two objects, used as the hit-effect position.
-            Vector2 GrumpyCat = Position - pain * 0.5f;
+            Vector2 hitPosition = Position - push * 0.5f;
             if (id == Identity.CowFactory || id == Identity.MouseFactory )
             {
                 Position = prevPos;
@@ -483,38 +483,38 @@ namespace FarmFury
                 // Dividing by it gives a negative zero, so coincident objects get no extra
                 // repulsion, only the normalised push, which for them is along X.
                 distance = float.MinValue;
-                pain = Vector2.UnitX;
+                push = Vector2.UnitX;
             }
-            pain.Normalize();
+            push.Normalize();
             // The push grows as the objects get closer. For example, with Repel 10 at distance 20,
             // the push is 1.5 times the unit direction, and 0.6 of that, 0.9, is applied to this
             // unit.
-            pain = pain + (pain * Repel * ( 1 / distance));
-            Vector2 forceRepel = pain * 0.6f;
+            push = push + (push * Repel * ( 1 / distance));
+            Vector2 forceRepel = push * 0.6f;
 
             Position += forceRepel;
             switch (id)
             {
                 case Identity.Mouse:
                     {
-                        (obj as Unit).Velocity -= pain;
+                        (obj as Unit).Velocity -= push;
                         if ( CalculateCombat(obj))
                         {
                             GameManager.GetEffects().Mode = SpriteMode.VerticalRectangle;
                             GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork3D,
-                                5, Color.CadetBlue, GrumpyCat, 300, 0.1f, 0, MathHelper.Pi * 2, 0.3f);
+                                5, Color.CadetBlue, hitPosition, 300, 0.1f, 0, MathHelper.TwoPi, 0.3f);
                         }
                         found = true;
                         break;
                     }
                 case Identity.Cow:
                     {
-                        (obj as Unit).Velocity -= pain;
+                        (obj as Unit).Velocity -= push;
                         if (CalculateCombat(obj))
                         {
                             GameManager.GetEffects().Mode = SpriteMode.VerticalRectangle;
                             GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork3D,
-                                5, Color.CadetBlue, GrumpyCat, 300, 0.1f, 0, MathHelper.Pi * 2, 0.3f);
+                                5, Color.CadetBlue, hitPosition, 300, 0.1f, 0, MathHelper.TwoPi, 0.3f);
                         }
                         found = true;
                         break;
@@ -528,7 +528,7 @@ namespace FarmFury
                         {
                             GameManager.GetEffects().Mode = SpriteMode.VerticalRectangle;
                             GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork3D,
-                                5, Color.CadetBlue, GrumpyCat, 300, 0.1f, 0, MathHelper.Pi * 2, 0.3f);
+                                5, Color.CadetBlue, hitPosition, 300, 0.1f, 0, MathHelper.TwoPi, 0.3f);
                         }
                         break;
                     }
@@ -578,7 +578,7 @@ namespace FarmFury
                 GameManager.GetEffects().Mode = SpriteMode.SmallDot;
 
                 GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork3D,
-                    100, EffectManager.GoodExplosionColor, Position, 100.0f, 1.0f, 0, MathHelper.Pi*2, 2f);
+                    100, EffectManager.GoodExplosionColor, Position, 100.0f, 1.0f, 0, MathHelper.TwoPi, 2f);
             }
             else
             {
@@ -587,11 +587,11 @@ namespace FarmFury
                 GameManager.GetEffects().Mode = SpriteMode.SmallDot;
 
                 GameManager.GetEffects().CreateOneShot(OneShotEffects.FireWork3D,
-                    30, Color.Red, Position, 10f, 1.0f, 0, MathHelper.Pi * 2, 3.5f);
+                    30, Color.Red, Position, 10f, 1.0f, 0, MathHelper.TwoPi, 3.5f);
             }
             // Gore is capped around 160 pieces. Enough old gore is removed first to make room for
             // the new batch.
-            if (UpdateDrawPump.GoreCount + numberOfGoreToSpawn >= 160)
+            if (UpdateDrawPump.GoreCount + numberOfGoreToSpawn >= Gore.MAX_GORE_AMOUNT)
             {
                 UpdateDrawPump.RemoveGores(numberOfGoreToSpawn);
             }
