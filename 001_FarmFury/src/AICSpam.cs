@@ -384,15 +384,15 @@ namespace FarmFury
                     // Y is kept below the top bar plus a 25-pixel margin and far enough from the
                     // bottom edge to fit the cursor texture.
                     _targetPos.Y = _rand.Next(
-                        (int)(GameManager.GameBounds.Y + TextureManager.UITexture.Bar.Height + 25),
-                        (int)(GameManager.GameBounds.Bottom - _owner.TextureHeight));
+                        GameManager.GameBounds.Y + TextureManager.UITexture.Bar.Height + 25,
+                        GameManager.GameBounds.Bottom - _owner.TextureHeight);
 
                     //Left Player
                     if (_index == 0)
                     {
                         // The left player builds in a strip starting 40 pixels right of its
                         // sidebar, spanning BUILD_AREA less 40.
-                        int min = (int)(GameManager.GameBounds.X + TextureManager.UITexture.SideBar.Width + 40);
+                        int min = GameManager.GameBounds.X + TextureManager.UITexture.SideBar.Width + 40;
                         _targetPos.X = _rand.Next(
                             min,
                             min + (Player.BUILD_AREA - 40));
@@ -401,7 +401,7 @@ namespace FarmFury
                     {
                         // The right player mirrors this, in a strip ending 40 pixels left of its
                         // own sidebar.
-                        int max = (int)(GameManager.GameBounds.Right - TextureManager.UITexture.SideBar.Width - 40);
+                        int max = GameManager.GameBounds.Right - TextureManager.UITexture.SideBar.Width - 40;
                         _targetPos.X = _rand.Next(
                             max - (Player.BUILD_AREA - 40),
                             max);

@@ -193,9 +193,7 @@ namespace FarmFury
         //---------------------
         public static int GetSpecialCost(CharacterType type)
         {
-           CharacterType chtype = type;
-
-            switch (chtype)
+            switch (type)
             {
                 case CharacterType.Main:
                     return GameDataLib.GameData.GetInstance().ExplosionCost;

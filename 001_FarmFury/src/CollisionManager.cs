@@ -120,7 +120,7 @@ namespace FarmFury
                 c.Position = new Vector2(400,300);
             }
             // Example: spacing 71 and X 300 give column 4.
-            Point index = new Point((int)(c.Position.X / (float)_spacingX), (int)(c.Position.Y / (float)_spacingY));
+            Point index = new Point((int)(c.Position.X / _spacingX), (int)(c.Position.Y / _spacingY));
 
             // Positions past the right or bottom edge clamp to the last cell. Negative results are
             // not clamped.

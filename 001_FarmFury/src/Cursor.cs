@@ -67,7 +67,6 @@ namespace FarmFury
                 return;
 
             KeyboardState key = Keyboard.GetState();
-            GamePadState gamepad = GamePad.GetState(Controller);
             UpdateSlowdown (time);
 
             if (active)

@@ -52,7 +52,7 @@ namespace FarmFury
             graphics = new GraphicsDeviceManager(this);
             Content.RootDirectory = "Content";
             // Loaded in the constructor, before Initialize, and the result is not kept.
-            GameData g = Content.Load<GameData>("Data/GameData");
+            Content.Load<GameData>("Data/GameData");
 
             graphics.PreferredBackBufferWidth = ScreenX;
             graphics.PreferredBackBufferHeight = ScreenY;

@@ -135,7 +135,7 @@ namespace FarmFury
         {
             Health += GameData.GetInstance().HealAmount;
             // Healing adds HealAmount but never goes beyond DefaultHealth.
-            Health = (float)Math.Min((double)DefaultHealth, (double)Health);
+            Health = Math.Min(DefaultHealth, Health);
         }
     }
 }

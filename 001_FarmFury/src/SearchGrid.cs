@@ -64,11 +64,11 @@ namespace FarmFury
             _explosionDamage = data.ExplosionPower;
             // Squared once here so range tests can compare against DistanceSquared without a
             // square root.
-            _explosionDistance = (float)(data.ExplosionRadius * data.ExplosionRadius);
-            _EXPLOSION_RADUIS = (float)(data.ExplosionRadius);
-            _HEAL_RADIUS = (float)(data.HealRadius);
-            _healDistance = (float)(data.HealRadius * data.HealRadius);
-            _DECOY_RADIUS = (float)(data.DecoyRadius);
+            _explosionDistance = data.ExplosionRadius * data.ExplosionRadius;
+            _EXPLOSION_RADUIS = data.ExplosionRadius;
+            _HEAL_RADIUS = data.HealRadius;
+            _healDistance = data.HealRadius * data.HealRadius;
+            _DECOY_RADIUS = data.DecoyRadius;
             _DECOY_RADIUS_SQ = _DECOY_RADIUS * _DECOY_RADIUS;
 
             _player1Decoy = new List<CollisionObject>();
@@ -487,7 +487,6 @@ namespace FarmFury
             }
 
             Rectangle build = GetBuildArea(player);
-            count = p.UnitCount;
             foreach (var node in p.Units.ActiveNodes)
             {
                 // Only heal it if it is in the build area

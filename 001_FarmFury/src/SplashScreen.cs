@@ -77,7 +77,7 @@ namespace FarmFury
                     // wraps below zero.
                     if (m_Colour.A - 2 < 0)
                     {
-                        m_Colour.A = (byte)0;
+                        m_Colour.A = 0;
                     }
                     else
                     {
@@ -90,7 +90,7 @@ namespace FarmFury
                     // alpha is raised by 10.
                     if (m_Colour.A + 10 > 255)
                     {
-                        m_Colour.A = (byte)255;
+                        m_Colour.A = 255;
                     }
                     else
                     {

@@ -86,8 +86,8 @@ namespace FarmFury
                 // movement.
                 this.effectLocation += diffPosition;
 
-                float sin = (float)Math.Sin((double)gObj.Rotation);
-                float cos = (float)Math.Cos((double)gObj.Rotation);
+                float sin = (float)Math.Sin(gObj.Rotation);
+                float cos = (float)Math.Cos(gObj.Rotation);
 
                 // Rotates the offset by the target's rotation, e.g. offset (10, 0) at a rotation
                 // of pi/2 gives (0, 10).

@@ -539,8 +539,6 @@ namespace FarmFury
         //-------------------
         protected void UpdateWaitAnimalDeath()
         {
-            Player p1 = GameManager.GetPlayer(PlayerId.One);
-
             // Waits until the first remains fall, then replays the tutorial at that moment.
             if (UpdateDrawPump.GoreCount > 0)
             {
