@@ -59,7 +59,7 @@ namespace FarmFury
         
 
         public ArcadeState(Game game)
-            :base(game, new Rectangle(0,0,1280, 720))
+            :base(game, Game1.ScreenBounds)
         {
             m_textColour = Color.White;
         }
@@ -295,7 +295,7 @@ namespace FarmFury
             m_spriteBatch.Begin();
 
             if (m_background != null)
-                m_spriteBatch.Draw(m_background, new Rectangle(0, GameManager.GameBounds.Y, 1280,GameManager.GameBounds.Height), Color.White);
+                m_spriteBatch.Draw(m_background, new Rectangle(0, GameManager.GameBounds.Y, Game1.ScreenX,GameManager.GameBounds.Height), Color.White);
 
             foreach (KeyValuePair<CharacterType, StoryCharacter> pair in m_characters)
             {

@@ -36,7 +36,7 @@ namespace FarmFury
         public GameStates NextState;
 
         public CharacterSeleceState(Game game)
-            : base(game, new Rectangle(0, 0, 1280, 720))
+            : base(game, Game1.ScreenBounds)
         {
 
         }
@@ -191,14 +191,14 @@ namespace FarmFury
                 {
                     Texture2D tex = m_characterTable.m_charaBacks[cursor2.Index];
                     // Mirrored and pinned to the right screen edge.
-                    m_spriteBatch.Draw(tex, new Vector2(1280 - tex.Width, charBackPosY), null, Color.White, 0f, Vector2.Zero, 1, SpriteEffects.FlipHorizontally, 0f);
+                    m_spriteBatch.Draw(tex, new Vector2(Game1.ScreenX - tex.Width, charBackPosY), null, Color.White, 0f, Vector2.Zero, 1, SpriteEffects.FlipHorizontally, 0f);
                 }
 
                 //Textbox and character name
-                Vector2 textBoxOriginRight = new Vector2(1280, textBoxPosY);
+                Vector2 textBoxOriginRight = new Vector2(Game1.ScreenX, textBoxPosY);
                 Vector2 textboxOffsetRight = new Vector2(7.5f, -7.5f);
 
-                m_spriteBatch.Draw(m_RightTextBox, new Vector2(1280 - m_RightTextBox.Width, textBoxPosY), Color.White);
+                m_spriteBatch.Draw(m_RightTextBox, new Vector2(Game1.ScreenX - m_RightTextBox.Width, textBoxPosY), Color.White);
 
                 if (cursor2.IsActive)
                 {

@@ -91,7 +91,7 @@ namespace FarmFury
             }
             // The spawn check also runs when IsCreating is false, so a SpawnTime of 0 still spawns
             // every frame. A player is capped at 100 units.
-            if ((Timer >= SpawnTime) && GameManager.GetPlayer(Owner - 1).UnitCount < 100)//spawn Limitation
+            if ((Timer >= SpawnTime) && GameManager.GetPlayer(Owner - 1).UnitCount < Player._MAX_UNIT_COUNT)//spawn Limitation
             {
                 SpawnUnit();
                 Timer = 0f;

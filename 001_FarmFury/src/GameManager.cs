@@ -124,7 +124,7 @@ namespace FarmFury
             CollisionManager.GetInstance().AddColidee(off2);
 
              //Initialize the Search system
-            Search = new SearchGrid(1280, 720, 12, 0, 0);
+            Search = new SearchGrid(Game1.ScreenX, Game1.ScreenY, 12, 0, 0);
             //Add Offices to the fruster system
             off.SearchIndex = Search.SubmitToGrid(off);
             // Offices are also placed in a separate 12-cell search grid over a fixed 1280×720
@@ -203,7 +203,7 @@ namespace FarmFury
             Gore.IsAI = true;
             // A new GoreGrid is only made in modes that have AI. Two-player mode leaves Grid as it
             // was.
-            Grid = new GoreGrid(1280, 720, 18, 0, 0);
+            Grid = new GoreGrid(Game1.ScreenX, Game1.ScreenY, 18, 0, 0);
         }
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace FarmFury
 
             //Enable the 'ai' of the hoove gores
             Gore.IsAI = true;
-            Grid = new GoreGrid(1280, 720, 18, 0, 0);
+            Grid = new GoreGrid(Game1.ScreenX, Game1.ScreenY, 18, 0, 0);
         }
 
         //Gets player using player Id (ID-1 for index). Could be dangerous!

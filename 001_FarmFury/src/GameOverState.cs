@@ -28,11 +28,11 @@ namespace FarmFury
         RenderTarget2D m_renderTarget;
 
         public GameOverState(Game game)
-            : base(game, new Rectangle(0, 0, 1280, 720))
+            : base(game, Game1.ScreenBounds)
         {
             // Sized to the 1280x720 state bounds. OnEnter swaps it for the Play state's own
             // target, so this instance is only used until the first entry.
-            m_renderTarget = new RenderTarget2D(GraphicsDevice, 1280, 720);
+            m_renderTarget = new RenderTarget2D(GraphicsDevice, Game1.ScreenX, Game1.ScreenY);
         }
 
         //Initialiszes the Game Over state

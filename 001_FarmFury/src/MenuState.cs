@@ -73,7 +73,7 @@ namespace FarmFury
         /// constructor
         /// </summary>
         public MenuState(Game game)
-            : base(game, new Rectangle(0, 0, 1280, 720))  //hard coded but shouldn't matter
+            : base(game, Game1.ScreenBounds)
         {
             m_mode = GameMode.Single;
             m_state = MenuStates.Title;

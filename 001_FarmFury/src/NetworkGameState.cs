@@ -19,7 +19,7 @@ namespace FarmFury
         
 
         public NetworkGameState(Game game)
-            :base(game, new Rectangle(0, 0, 1280, 720))
+            :base(game, Game1.ScreenBounds)
         {
             
         }

@@ -32,7 +32,7 @@ namespace FarmFury
         protected bool m_isInitialized;
 
         public PlayState(Game game)
-            :base(game,new Rectangle(0,0,1280,720))
+            :base(game,Game1.ScreenBounds)
         {
             
             font = TextureManager.BasicFont;
@@ -334,7 +334,7 @@ namespace FarmFury
             m_spriteBatch.Draw(sBoarder, new Vector2(0, GameManager.GameBounds.Y), Color.White);
             // The same side texture is mirrored on the right side, placed GameBounds.X in from the
             // right edge of the 1280 width.
-            m_spriteBatch.Draw(sBoarder, new Vector2(1280 - GameManager.GameBounds.X, GameManager.GameBounds.Y),
+            m_spriteBatch.Draw(sBoarder, new Vector2(Game1.ScreenX - GameManager.GameBounds.X, GameManager.GameBounds.Y),
                 null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.FlipHorizontally, 0f);
             m_spriteBatch.End();
         }

@@ -22,8 +22,7 @@ namespace FarmFury
             m_isDraw = true;
             Position = position;
             m_speachTexture = speachTex;
-            // Uses the same 175 size as the icon constants.
-            m_charaIconBounds = new Rectangle((int)position.X, (int)position.Y, 175, 175);
+            m_charaIconBounds = new Rectangle((int)position.X, (int)position.Y, _CHARA_ICON_WIDTH, _CHARA_ICON_HEIGHT);
             m_textBox = new TimedTextBox(
                 new Rectangle(m_charaIconBounds.Right, m_charaIconBounds.Y, speachTex.Width, 175),
                 new Point(10, 10),

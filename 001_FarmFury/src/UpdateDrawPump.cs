@@ -25,7 +25,7 @@ namespace FarmFury
 
 
             // Make pool
-            GorePool = new Pool<Gore>( 160 );
+            GorePool = new Pool<Gore>( Gore.MAX_GORE_AMOUNT );
 		}
 
         public static int GoreCount
