@@ -116,11 +116,11 @@ namespace XnLib
                 // The old key is saved because OnExit receives the next key and OnEnter the
                 // previous one, after m_currentState is overwritten. This throws if the next key
                 // was never added.
-                T temp = m_currentState;
+                T previousState = m_currentState;
                 if (m_isCallExitThisFrame)
                     CurrentGameState.OnExit(m_nextState);
                 m_currentState = m_nextState;
-                CurrentGameState.OnEnter(temp);
+                CurrentGameState.OnEnter(previousState);
             }
 
         }

@@ -18,9 +18,9 @@ public class XnProfilerComponent : GameComponent
 
 		if (m_totalTime >= 5)
 		{
-			foreach (XnProfiler key in XnProfiler.AllProfilers)
+			foreach (XnProfiler profiler in XnProfiler.AllProfilers)
 			{
-				key.Print(m_totalTime);
+				profiler.Print(m_totalTime);
 			}
 
 			m_totalTime = 0;

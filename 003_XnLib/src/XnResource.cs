@@ -247,9 +247,9 @@ public static class XnResource
 	/// <returns>Font</returns>
 	public static SpriteFont GetFont(string key)
 	{
-		SpriteFont tex = null;
-		m_fonts.TryGetValue(key, out tex);
-		return tex;
+		SpriteFont font = null;
+		m_fonts.TryGetValue(key, out font);
+		return font;
 	}
 
 	/// <summary>
@@ -259,9 +259,9 @@ public static class XnResource
 	/// <returns>Sound effect</returns>
 	public static SoundEffect GetSE(string key)
 	{
-		SoundEffect tex = null;
-		m_soundEffects.TryGetValue(key, out tex);
-		return tex;
+		SoundEffect se = null;
+		m_soundEffects.TryGetValue(key, out se);
+		return se;
 	}
 
 	/// <summary>
@@ -271,9 +271,9 @@ public static class XnResource
 	/// <returns>Song</returns>
 	public static Song GetSong(string key)
 	{
-		Song tex = null;
-		m_songs.TryGetValue(key, out tex);
-		return tex;
+		Song song = null;
+		m_songs.TryGetValue(key, out song);
+		return song;
 	}
 
 	/// <summary>
@@ -283,9 +283,9 @@ public static class XnResource
 	/// <returns>Sprite batch</returns>
 	public static SpriteBatch GetSpriteBatch(string key)
 	{
-		SpriteBatch tex = null;
-		m_spriteBatches.TryGetValue(key, out tex);
-		return tex;
+		SpriteBatch sb = null;
+		m_spriteBatches.TryGetValue(key, out sb);
+		return sb;
 	}
 
 	/// <summary>
