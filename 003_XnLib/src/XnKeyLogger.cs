@@ -141,7 +141,6 @@ namespace XnLib
 		public bool GetLog(uint frame, Keys key)
 		{
 			bool response = false;
-			int size = m_logData.m_keyLogs.Count;
 			// Reads are destructive: entries before the requested frame are deleted. Frames must
 			// be queried in non-decreasing order, and an earlier frame cannot be revisited.
 			for (int i = 0; i < m_logData.m_keyLogs.Count; ++i)

@@ -77,8 +77,8 @@ namespace XnLib
 			// Reads GameBounds, so Assemble must run first. With 1280x720 and 0.85 the margins are
 			// 96 and 54, which gives (96, 54, 1088, 612).
 			Rectangle result = XnGameInfo.GameBounds;
-			float marginWidth = ((1 - percent) / 2.0f) * (float)result.Width;
-			float marginHeight = ((1 - percent) / 2.0f) * (float)result.Height;
+			float marginWidth = ((1 - percent) / 2.0f) * result.Width;
+			float marginHeight = ((1 - percent) / 2.0f) * result.Height;
 			result.X = (int)(marginWidth);
 			result.Y = (int)(marginHeight);
 			result.Width = (int)(percent * result.Width);
